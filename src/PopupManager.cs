@@ -671,6 +671,8 @@ public class PopupManager : MonoBehaviour
             s_Callback1 = CallBack1;
             s_TextBtn1 = TextBtn1;
         }
+
+        public SetInfoOneButton(string Title, string Message) : this(Title, Message, null, null) { }
     }
 
     /// <summary>

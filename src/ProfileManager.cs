@@ -206,9 +206,9 @@ public class ProfileManager : BaseManager {
 		Directory.CreateDirectory(Application.persistentDataPath + "/" + m_RepertoryUser + m_CurrentProfile);
 	}
 	
-	private void DeleteDirectoryUser()
+	private void DeleteDirectoryUser(string i_ProfileName)
 	{
-		Directory.CreateDirectory(Application.persistentDataPath + "/" + m_RepertoryUser + m_CurrentProfile);
+		Directory.Delete(Application.persistentDataPath + "/" + m_RepertoryUser + i_ProfileName, true);
 	}
 
 	private string SetUserPath(string s)
@@ -291,7 +291,7 @@ public class ProfileManager : BaseManager {
 			if(m_CurrentProfile == i_ProfileName)
 				m_CurrentProfile = null;
 
-			DeleteDirectoryUser();
+			DeleteDirectoryUser(i_ProfileName);
 			
 			return true;
 		}

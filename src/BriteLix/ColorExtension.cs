@@ -164,9 +164,9 @@ namespace BriteLix
             }
             else
             {
-                aCol.r = color_m;
-                aCol.g = color_m;
-                aCol.b = color_m;
+                aCol.r = l;
+                aCol.g = l;
+                aCol.b = l;
             }
 
 		}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// The level's shared references: the registered player and creature, and the prefabs that objects
+/// instantiate or take from the pool by name.
+/// </summary>
+public class RefManager : MonoBehaviour
+{
+	private static RefManager m_Instance;
+	public static RefManager Instance { get { return m_Instance; } }
+
+	public GameObject m_JellyCollectFX;
+	public GameObject m_TrashCollectFX;
+	public GameObject m_FreezeGunHitFX;
+	public GameObject m_CrateBreakFX;
+	public GameObject m_FeatherDropFX;
+	public GameObject m_PlayerPartPrefab;
+	public GameObject m_IceCubePrefab;
+	public GameObject m_LightsParent;
+
+	public InteractiveObjectPlayer Player { get; private set; }
+	public InteractiveObjectCoverton Coverton { get; private set; }
+
+	void Awake()
+	{
+		m_Instance = this;
+	}
+
+	void OnDestroy()
+	{
+		if (m_Instance == this)
+			m_Instance = null;
+	}
+
+	public void RegisterPlayer(InteractiveObjectPlayer i_Player)
+	{
+		Player = i_Player;
+	}
+
+	public void RegisterCoverton(InteractiveObjectCoverton i_Coverton)
+	{
+		Coverton = i_Coverton;
+	}
+}

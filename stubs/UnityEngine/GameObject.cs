@@ -1,0 +1,146 @@
+// Stand-in for Unity's engine (UnityEngine): GameObject, a named holder of components with a Transform.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> e_Components = new List<Component>();
+		internal bool e_Active = true;
+		internal bool e_Live;   // in the scene (an asset such as a loaded prefab is not)
+		Transform e_Transform;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, false) { }
+		public GameObject(string name, params Type[] components) : this(name, false)
+		{
+			foreach (Type t in components) AddComponent(t);
+		}
+		internal GameObject(string name, bool unregistered)
+		{
+			this.name = name;
+			e_Transform = new Transform();
+			e_Transform.e_GameObject = this;
+			e_Components.Add(e_Transform);
+			if (!unregistered && !Engine.s_BuildingAsset) Engine.Register(this);
+		}
+
+		public Transform transform { get { return e_Transform; } }
+		public int layer { get; set; }
+		public string tag { get; set; } = "Untagged";
+		public bool isStatic { get; set; }
+		public bool activeSelf { get { return e_Active; } }
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool activeInHierarchy
+		{
+			get { return e_Active && (e_Transform.e_Parent == null || e_Transform.e_Parent.gameObject.activeInHierarchy); }
+		}
+		public bool CompareTag(string t) { return tag == t; }
+
+		public void SetActive(bool value)
+		{
+			if (value == e_Active) return;
+			bool was = activeInHierarchy;
+			e_Active = value;
+			if (e_Live && was != activeInHierarchy) Engine.ActiveChanged(this, !was);
+		}
+
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Light light { get { return GetComponent<Light>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+					if (need != null && GetComponent(need) == null) AddComponent(need);
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.e_GameObject = this;
+			e_Components.Add(c);
+			if (e_Live) Engine.Added(c);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className, typeof(Component))); }
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in e_Components)
+				if (type.IsInstanceOfType(c) && !c.e_Destroyed) return c;
+			return null;
+		}
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in e_Components)
+				if (c.GetType().Name == type && !c.e_Destroyed) return c;
+			return null;
+		}
+
+		public Component[] GetComponents(Type type) { return Collect<Component>(type, false, true); }
+		public T[] GetComponents<T>() { return Collect<T>(typeof(T), false, true); }
+		public Component GetComponentInChildren(Type type)
+		{
+			Component[] all = Collect<Component>(type, true, false);
+			return all.Length > 0 ? all[0] : null;
+		}
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect<Component>(type, true, includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return Collect<T>(typeof(T), true, false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(typeof(T), true, includeInactive); }
+
+		T[] Collect<T>(Type type, bool children, bool includeInactive)
+		{
+			List<T> found = new List<T>();
+			Collect(type, children, includeInactive, found);
+			return found.ToArray();
+		}
+		void Collect<T>(Type type, bool children, bool includeInactive, List<T> found)
+		{
+			if (!includeInactive && !activeInHierarchy) return;
+			foreach (Component c in e_Components)
+				if (type.IsInstanceOfType(c) && !c.e_Destroyed) found.Add((T)(object)c);
+			if (children)
+				foreach (Transform t in e_Transform.e_Children)
+					t.gameObject.Collect(type, true, includeInactive, found);
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Component c in e_Components.ToArray())
+				if (c is MonoBehaviour && !c.e_Destroyed)
+					received |= Engine.Send((MonoBehaviour)c, methodName, value, true);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour>())
+				Engine.Send(m, methodName, value, true);
+		}
+
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in Engine.s_Objects)
+				if (!go.e_Destroyed && go.name == name && go.activeInHierarchy) return go;
+			return null;
+		}
+		public static GameObject FindWithTag(string tag)
+		{
+			foreach (GameObject go in Engine.s_Objects)
+				if (!go.e_Destroyed && go.tag == tag && go.activeInHierarchy) return go;
+			return null;
+		}
+	}
+
+	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+}

@@ -1,0 +1,353 @@
+// Stand-in for Unity's engine (UnityEngine): plain physics. No solver: bodies move by their velocity and gravity, and
+// each step the world boxes of the colliders are tested for overlap to send the trigger and collision messages.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	[Flags]
+	public enum RigidbodyConstraints
+	{
+		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+		FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+	}
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public PhysicMaterial material { get; set; }
+		public Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+					if (t.rigidbody != null) return t.rigidbody;
+				return null;
+			}
+		}
+
+		// The world box: the collider's own box (a BoxCollider's center and size, a sphere's radius, else the unit
+		// box) through the transform, turned into an axis-aligned box.
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 c = Vector3.zero, half = Vector3.one * 0.5f;
+				BoxCollider box = this as BoxCollider;
+				SphereCollider sphere = this as SphereCollider;
+				if (box != null) { c = box.center; half = box.size * 0.5f; }
+				if (sphere != null) { c = sphere.center; half = Vector3.one * sphere.radius; }
+				Transform t = transform;
+				Vector3 s = t.lossyScale;
+				half = new Vector3(Math.Abs(half.x * s.x), Math.Abs(half.y * s.y), Math.Abs(half.z * s.z));
+				Quaternion r = t.rotation;
+				Vector3 ex = r * new Vector3(half.x, 0f, 0f), ey = r * new Vector3(0f, half.y, 0f), ez = r * new Vector3(0f, 0f, half.z);
+				Vector3 e = new Vector3(Math.Abs(ex.x) + Math.Abs(ey.x) + Math.Abs(ez.x), Math.Abs(ex.y) + Math.Abs(ey.y) + Math.Abs(ez.y),
+					Math.Abs(ex.z) + Math.Abs(ey.z) + Math.Abs(ez.z));
+				return new Bounds(t.TransformPoint(c), e * 2f);
+			}
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+	}
+
+	public class MeshCollider : Collider { }
+	public class PhysicMaterial : Object { }
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+		public RigidbodyConstraints constraints { get; set; }
+		public Vector3 inertiaTensor { get; set; } = Vector3.one;
+		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public bool detectCollisions { get; set; } = true;
+		public bool freezeRotation
+		{
+			get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
+			set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
+		}
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		public void WakeUp() { }
+		public void Sleep() { }
+		public bool IsSleeping() { return false; }
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			float dt = Time.fixedDeltaTime;
+			velocity += mode == ForceMode.Force ? force * dt / mass : mode == ForceMode.Impulse ? force / mass : mode == ForceMode.Acceleration ? force * dt : force;
+		}
+
+		internal void Move(float dt)
+		{
+			Vector3 v = velocity;
+			if (useGravity) v += Physics.gravity * dt;
+			if (drag > 0f) v *= Math.Max(0f, 1f - drag * dt);
+			RigidbodyConstraints c = constraints;
+			if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+			if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+			if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+			velocity = v;
+			transform.position += v * dt;
+			Vector3 w = angularVelocity;
+			if ((c & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
+			if ((c & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
+			if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+			if (w.sqrMagnitude > 0f) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * 57.29578f, w.normalized) * transform.rotation;
+		}
+	}
+
+	public struct ContactPoint
+	{
+		public Vector3 point { get; internal set; }
+		public Vector3 normal { get; internal set; }
+		public Collider thisCollider { get; internal set; }
+		public Collider otherCollider { get; internal set; }
+	}
+
+	public class Collision
+	{
+		public Collider collider { get; internal set; }
+		public GameObject gameObject { get { return collider.gameObject; } }
+		public Transform transform { get { return collider.transform; } }
+		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+		public Vector3 relativeVelocity { get; internal set; }
+		public ContactPoint[] contacts { get; internal set; }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; internal set; }
+		public Transform transform { get { return collider == null ? null : collider.transform; } }
+		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+	}
+
+	public struct LayerMask
+	{
+		static readonly Dictionary<string, int> s_Layers = new Dictionary<string, int>
+		{
+			{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
+		};
+		int m_Mask;
+
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
+
+		// Unity keeps the names in the project settings, which are not written: a new name gets the next free layer
+		// from 8 on, and keeps it for the whole run.
+		public static int NameToLayer(string layerName)
+		{
+			int layer;
+			if (!s_Layers.TryGetValue(layerName, out layer))
+			{
+				layer = Math.Max(7, MaxLayer()) + 1;
+				if (layer > 31) return -1;
+				s_Layers[layerName] = layer;
+			}
+			return layer;
+		}
+		static int MaxLayer() { int m = 0; foreach (int l in s_Layers.Values) m = Math.Max(m, l); return m; }
+		public static string LayerToName(int layer)
+		{
+			foreach (KeyValuePair<string, int> p in s_Layers) if (p.Value == layer) return p.Key;
+			return "";
+		}
+		public static int GetMask(params string[] layerNames)
+		{
+			int mask = 0;
+			foreach (string n in layerNames) mask |= 1 << NameToLayer(n);
+			return mask;
+		}
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~4;
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		static readonly HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+		static GameObject s_MouseTarget;
+
+		internal static void Clear()
+		{
+			gravity = new Vector3(0f, -9.81f, 0f);
+			s_Touching.Clear();
+			s_MouseTarget = null;
+		}
+
+		static List<T> Live<T>() where T : Component
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in Engine.s_Components)
+				if (c is T && !c.e_Destroyed && c.gameObject.activeInHierarchy && (!(c is Collider) || ((Collider)c).enabled)) list.Add((T)c);
+			return list;
+		}
+
+		internal static void Simulate(float dt)
+		{
+			foreach (Rigidbody rb in Live<Rigidbody>())
+				if (!rb.isKinematic) rb.Move(dt);
+			List<Collider> cols = Live<Collider>();
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			for (int i = 0; i < cols.Count; i++)
+				for (int j = i + 1; j < cols.Count; j++)
+				{
+					Collider a = cols[i], b = cols[j];
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if (ra != null && ra == rb || !a.isTrigger && !b.isTrigger && ra == null && rb == null) continue;
+					if (!Overlap(a.bounds, b.bounds)) continue;
+					now.Add((a, b));
+					bool first = !s_Touching.Contains((a, b));
+					Contact(a, b, first ? "Enter" : "Stay");
+				}
+			foreach ((Collider, Collider) pair in s_Touching)
+				if (!now.Contains(pair) && pair.Item1 != null && pair.Item2 != null) Contact(pair.Item1, pair.Item2, "Exit");
+			s_Touching.Clear();
+			s_Touching.UnionWith(now);
+		}
+
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			Vector3 d = a.center - b.center, e = a.extents + b.extents;
+			return Math.Abs(d.x) < e.x && Math.Abs(d.y) < e.y && Math.Abs(d.z) < e.z;
+		}
+
+		static void Contact(Collider a, Collider b, string phase)
+		{
+			if (a.isTrigger || b.isTrigger)
+			{
+				Notify(a, "OnTrigger" + phase, b);
+				Notify(b, "OnTrigger" + phase, a);
+				return;
+			}
+			Notify(a, "OnCollision" + phase, Hit(a, b));
+			Notify(b, "OnCollision" + phase, Hit(b, a));
+		}
+
+		static Collision Hit(Collider self, Collider other)
+		{
+			Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
+			Vector3 p = other.ClosestPointOnBounds(self.bounds.center);
+			return new Collision
+			{
+				collider = other,
+				relativeVelocity = (rs != null ? rs.velocity : Vector3.zero) - (ro != null ? ro.velocity : Vector3.zero),
+				contacts = new[] { new ContactPoint { point = p, normal = (self.bounds.center - p).normalized, thisCollider = self, otherCollider = other } }
+			};
+		}
+
+		// To the collider's object, and to its body's object when the body is on a parent.
+		static void Notify(Collider c, string message, object arg)
+		{
+			Send(c.gameObject, message, arg);
+			Rigidbody rb = c.attachedRigidbody;
+			if (rb != null && rb.gameObject != c.gameObject) Send(rb.gameObject, message, arg);
+		}
+
+		static void Send(GameObject go, string message, object arg)
+		{
+			foreach (Component m in go.e_Components.ToArray())
+				if (m is MonoBehaviour && !m.e_Destroyed && m.e_Awoken) Engine.Send((MonoBehaviour)m, message, arg, true);
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			hitInfo = new RaycastHit { distance = float.PositiveInfinity };
+			foreach (Collider c in Live<Collider>())
+			{
+				float d;
+				Vector3 n;
+				if ((layerMask & (1 << c.gameObject.layer)) != 0 && Hit(c.bounds, ray, out d, out n) && d <= distance && d < hitInfo.distance)
+					hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = n };
+			}
+			return hitInfo.collider != null;
+		}
+		public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast(ray, out hit, distance, layerMask);
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			RaycastHit hit;
+			return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
+		}
+
+		// Slab test of a ray against a box; the distance of entry (0 when the origin is inside).
+		static bool Hit(Bounds b, Ray r, out float dist, out Vector3 normal)
+		{
+			float tmin = 0f, tmax = float.PositiveInfinity;
+			normal = Vector3.zero;
+			Vector3 lo = b.min, hi = b.max;
+			for (int i = 0; i < 3; i++)
+			{
+				float o = r.origin[i], d = r.direction[i];
+				dist = 0f;
+				if (Math.Abs(d) < 1e-8f)
+				{
+					if (o < lo[i] || o > hi[i]) return false;
+					continue;
+				}
+				float t1 = (lo[i] - o) / d, t2 = (hi[i] - o) / d;
+				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+				if (t1 > tmin)
+				{
+					tmin = t1;
+					normal = Vector3.zero;
+					if (i == 0) normal.x = -Math.Sign(d); else if (i == 1) normal.y = -Math.Sign(d); else normal.z = -Math.Sign(d);
+				}
+				tmax = Math.Min(tmax, t2);
+				if (tmin > tmax) { dist = 0f; return false; }
+			}
+			dist = tmin;
+			return true;
+		}
+
+		// OnMouseDown to the collider under the mouse, seen from the main camera; OnMouseUp to it on release.
+		internal static void MouseMessages()
+		{
+			if (Input.e_MouseDown && Camera.main != null)
+			{
+				RaycastHit hit;
+				if (Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
+				{
+					s_MouseTarget = hit.collider.gameObject;
+					Send(s_MouseTarget, "OnMouseDown", null);
+				}
+			}
+			if (Input.e_MouseUp && s_MouseTarget != null)
+			{
+				Send(s_MouseTarget, "OnMouseUp", null);
+				s_MouseTarget = null;
+			}
+		}
+	}
+}
