@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine): Application, Resources and the asset types. Scenes and prefabs are not
 // written: a scene or prefab is a placeholder GameObject named after it, carrying the MonoBehaviour of that name,
-// whose null Component/GameObject fields are filled with blank children standing for the content.
+// whose null Component/GameObject fields are filled with blank children standing for the content (not the
+// [HideInInspector] ones, which a scene cannot wire).
 using System;
 using System.Collections.Generic;
 using System.IO;

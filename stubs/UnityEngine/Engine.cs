@@ -86,6 +86,7 @@ namespace UnityEngine
 			float dt = seconds * Time.timeScale;
 			s_RealTime += seconds;
 			s_Time += dt;
+			Time.deltaTime = dt;
 			Input.BeginFrame();
 			foreach (Component c in s_Components.ToArray())
 			{
@@ -195,6 +196,7 @@ namespace UnityEngine
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				c.done = true;
 				return c;
 			}
 			s_Coroutines.Add(c);
@@ -288,9 +290,9 @@ namespace UnityEngine
 					if (m.isActiveAndEnabled) Send(m, "OnDisable", null, false);
 					Send(m, "OnDestroy", null, false);
 				}
-				comp.e_Destroyed = true;
 				comp.gameObject.e_Components.Remove(comp);
 				s_Components.Remove(comp);
+				comp.e_Destroyed = true;
 			}
 			else obj.e_Destroyed = true;
 			s_Invokes.RemoveAll(e => e.owner.e_Destroyed);

@@ -212,14 +212,18 @@ namespace UnityEngine
 			foreach (Rigidbody rb in Live<Rigidbody>())
 				if (!rb.isKinematic) rb.Move(dt);
 			List<Collider> cols = Live<Collider>();
+			Bounds[] boxes = cols.ConvertAll(c => c.bounds).ToArray();
+			Rigidbody[] bodies = cols.ConvertAll(c => c.attachedRigidbody).ToArray();
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
 					Collider a = cols[i], b = cols[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (ra != null && ra == rb || !a.isTrigger && !b.isTrigger && ra == null && rb == null) continue;
-					if (!Overlap(a.bounds, b.bounds)) continue;
+					Rigidbody ra = bodies[i], rb = bodies[j];
+					// As in Unity: a pair needs a body; a solid pair needs one that is not kinematic.
+					if (ra == null && rb == null || ra == rb) continue;
+					if (!a.isTrigger && !b.isTrigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
+					if (!Overlap(boxes[i], boxes[j])) continue;
 					now.Add((a, b));
 					bool first = !s_Touching.Contains((a, b));
 					Contact(a, b, first ? "Enter" : "Stay");

@@ -40,10 +40,12 @@ public class DataTests
     {
         string dir = TestWorld.Fresh();
         ProfileManager pm = NewProfileManager();
-        Slot options = new Slot { Value = 7 }, progress = new Slot { Value = 42 };
+        Slot options = new Slot(), progress = new Slot();
         pm.Register(options.Data(ProfileManager.ManagerId.Options), Global);
         pm.Register(progress.Data(ProfileManager.ManagerId.Progression), Progress);
-        Engine.Step();
+        Engine.Step();   // Start: no file yet, so every step resets
+        options.Value = 7;
+        progress.Value = 42;
         pm.SaveAllFiles();
 
         Assert.DoesNotContain("Options", File.ReadAllText(Path.Combine(dir, "GlobalFile.svg"), Encoding.Latin1));
@@ -68,10 +70,12 @@ public class DataTests
     {
         TestWorld.Fresh();
         ProfileManager pm = NewProfileManager();
-        Slot options = new Slot { Value = 1 }, freeze = new Slot { Value = 2 };
+        Slot options = new Slot(), freeze = new Slot();
         pm.Register(options.Data(ProfileManager.ManagerId.Options), Global);
         pm.Register(freeze.Data(ProfileManager.ManagerId.Freeze), Global);
         Engine.Step();
+        options.Value = 1;
+        freeze.Value = 2;
         pm.SaveAllFiles();
 
         options.Value = 10;
@@ -88,7 +92,7 @@ public class DataTests
     {
         string dir = TestWorld.Fresh();
         ProfileManager pm = NewProfileManager();
-        Slot progress = new Slot { Value = 9 };
+        Slot progress = new Slot();
         pm.Register(progress.Data(ProfileManager.ManagerId.Progression), Progress);
         Engine.Step();
         string alice = Path.Combine(dir, "User", "Alice");
@@ -277,6 +281,7 @@ public class DataTests
         WithResourceFiles(path =>
         {
             LightmapsManager.SaveCurrentConfig("Level01", ApplicationConfig.LIGHTMAP_AMBIANCE.NORMAL);
+            Engine.Reset();   // loaded assets are kept until then
             LightmapsManager lm = new GameObject("LightmapsManager").AddComponent<LightmapsManager>();
 
             Assert.Equal(new[] { (int)ApplicationConfig.LIGHTMAP_AMBIANCE.NORMAL }, lm.GetSceneAmbiances("Level01"));

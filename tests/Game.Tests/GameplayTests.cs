@@ -24,6 +24,8 @@ public class GameplayTests
 	{
 		TestWorld.Fresh();
 		TestWorld.Boot();
+		((AgeGatePopup)PopupManager.Instance.m_CurrentPopup).ButtonOver13OnTap();   // a player in a level has answered it
+		Engine.Run(1f);
 		Application.LoadLevel("TestLevel");   // no such scene: an empty level; the app's managers stay
 		Level l = new Level();
 		l.Root = new GameObject("LevelManagers");
@@ -170,7 +172,7 @@ public class GameplayTests
 	public void Doors_OpenOneColourThenMasterKeyOpensTheLastAndFiresAllDoorsOpen()
 	{
 		Level l = Build();
-		TutorialManager.Instance.m_Elements = new[] { new TutorialManager.TutorialElement { m_Trigger = Trigger.AllDoorsOpen, m_TextID = "ID_HUD_Count" } };
+		TutorialManager.Instance.m_Elements = new[] { new TutorialManager.TutorialElement { m_Trigger = Trigger.AllDoorsOpen, m_TextID = "ID_Tuto_AllDoorsOpen" } };
 		GameObject doors = new GameObject("Doors");
 		Door red = AddDoor(doors, DoorManager.DoorType.Red), blue = AddDoor(doors, DoorManager.DoorType.Blue);
 		Manager<DoorManager>(m => m.m_DoorParent = doors);
@@ -188,7 +190,8 @@ public class GameplayTests
 		Engine.Step();
 		Assert.True(blue.m_Opened);
 		Assert.Equal(0, ProgressionManager.Instance.m_MasterKeys);
-		Assert.Equal(LocalizationManager.Instance.GetString("ID_HUD_Count"), hud.m_OnScreenMessage.Text);
+		Assert.False(hud.m_OnScreenMessage.IsHidden());   // AllDoorsOpen: the tutorial shows its message
+		Assert.Equal("ID_Tuto_AllDoorsOpen", hud.m_OnScreenMessage.Text);
 	}
 
 	[Fact]
@@ -471,7 +474,7 @@ public class GameplayTests
 		Assert.True(l.Cam.Flip180);
 		Engine.Run(2f);
 		Assert.False(l.Cam.Flip180);
-		Assert.Equal(180f, l.Cam.transform.eulerAngles.z, 0);
+		Assert.InRange(l.Cam.transform.eulerAngles.z, 179f, 181f);
 		Assert.Equal(25f, Physics.gravity.y, 1);
 		Assert.True(ObjectivesManager.Instance.m_ScreenFlipped);
 

@@ -4,6 +4,7 @@ using Xunit;
 
 public class ProgressTests
 {
+    static System.IO.StreamWriter W = new System.IO.StreamWriter("/tmp/progress-log.txt") { AutoFlush = true };
     static ProgressionManager P { get { return ProgressionManager.Instance; } }
 
     static string Loc(string key) { return LocalizationManager.Instance.GetString(key); }
@@ -101,7 +102,7 @@ public class ProgressTests
     [Fact]
     public void ShopCallbacksGrantOnlyOnSuccess()
     {
-        TestWorld.Fresh();
+        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         ShopManager shop = ShopManager.Instance;
         ApplicationManager app = ApplicationManager.Instance;
@@ -130,7 +131,7 @@ public class ProgressTests
     [Fact]
     public void MasterKeysAreSpentOneAtATimeUnlessUnlimited()
     {
-        TestWorld.Fresh();
+        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         P.AddMasterKeys(1);
         P.UseMasterKey();
@@ -145,7 +146,7 @@ public class ProgressTests
     [Fact]
     public void FinishedLevelsEarnMedalsUnlockTheNextWorldAndSurviveARestart()
     {
-        string dir = TestWorld.Fresh();
+        string dir = TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         Assert.False(P.GetLevelData(1, 2).m_LevelUnlocked);
 
@@ -178,7 +179,7 @@ public class ProgressTests
     [Fact]
     public void AReplayKeepsTheBestOfEachRunAndTheTimeMedalNeedsTheTime()
     {
-        TestWorld.Fresh();
+        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         P.CheatUnlockMission(1);
         P.m_TimeObjective = 0.0f;
@@ -196,7 +197,7 @@ public class ProgressTests
     [Fact]
     public void MissionsScreenPlaysTheRewardSequenceAndComingSoonAndBack()
     {
-        TestWorld.Fresh();
+        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         for (int level = 1; level <= 6; level++) PlayLevel(1, level, true);
         Assert.Equal(1, P.m_WorldMedalEarned);
@@ -235,7 +236,7 @@ public class ProgressTests
     [Fact]
     public void APanelTapOpensItsWorldOnlyWhenUnlockedAndAllowed()
     {
-        TestWorld.Fresh();
+        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         MissionsScreen screen = OpenMissions();
         Panel(screen, 1).Button_Mission_OnClick();
@@ -253,7 +254,7 @@ public class ProgressTests
     [Fact]
     public void CutsceneTapsThroughItsLinesThenEndsTheLevelAndOpensTheMissions()
     {
-        string dir = TestWorld.Fresh();
+        string dir = TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         P.CheatUnlockMission(1);
         P.GotoLevel(1, 6);
@@ -276,7 +277,7 @@ public class ProgressTests
     [Fact]
     public void EscapeSkipsTheIntroCutsceneToTheNextLevel()
     {
-        TestWorld.Fresh();
+        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         P.GotoLevel(1, P.IntroCutsceneLevel);
         RunUntil("Level_1_1");
@@ -292,7 +293,7 @@ public class ProgressTests
     [Fact]
     public void CheatUnlocksEverythingAndRemoveAchievementsResetsTheProfile()
     {
-        TestWorld.Fresh();
+        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         MainMenuScreen menu = Object.FindObjectOfType(typeof(MainMenuScreen)) as MainMenuScreen;
 
@@ -317,7 +318,7 @@ public class ProgressTests
     [Fact]
     public void AnAchievementIsReportedOnceAtItsGoalAndItsCountSurvivesARestart()
     {
-        string dir = TestWorld.Fresh();
+        string dir = TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         string report = "UnlockAchievement(" + AchievementConfig.Id(AchievementConfig.ITEM.FLIP_WORLD) + ")";
         foreach (int qty in new int[] { 60, 40, 1 })
@@ -335,7 +336,7 @@ public class ProgressTests
     [Fact]
     public void AUFOIsFoundOncePerLevel()
     {
-        TestWorld.Fresh();
+        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
         TestWorld.Boot();
         P.GotoLevel(1, 2);
         Assert.True(P.UFOInLevel());
