@@ -4,7 +4,6 @@ using Xunit;
 
 public class ProgressTests
 {
-    static System.IO.StreamWriter W = new System.IO.StreamWriter("/tmp/progress-log.txt") { AutoFlush = true };
     static ProgressionManager P { get { return ProgressionManager.Instance; } }
 
     static string Loc(string key) { return LocalizationManager.Instance.GetString(key); }
@@ -102,7 +101,7 @@ public class ProgressTests
     [Fact]
     public void ShopCallbacksGrantOnlyOnSuccess()
     {
-        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        TestWorld.Fresh();
         TestWorld.Boot();
         ShopManager shop = ShopManager.Instance;
         ApplicationManager app = ApplicationManager.Instance;
@@ -131,7 +130,7 @@ public class ProgressTests
     [Fact]
     public void MasterKeysAreSpentOneAtATimeUnlessUnlimited()
     {
-        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        TestWorld.Fresh();
         TestWorld.Boot();
         P.AddMasterKeys(1);
         P.UseMasterKey();
@@ -146,7 +145,7 @@ public class ProgressTests
     [Fact]
     public void FinishedLevelsEarnMedalsUnlockTheNextWorldAndSurviveARestart()
     {
-        string dir = TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        string dir = TestWorld.Fresh();
         TestWorld.Boot();
         Assert.False(P.GetLevelData(1, 2).m_LevelUnlocked);
 
@@ -179,7 +178,7 @@ public class ProgressTests
     [Fact]
     public void AReplayKeepsTheBestOfEachRunAndTheTimeMedalNeedsTheTime()
     {
-        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        TestWorld.Fresh();
         TestWorld.Boot();
         P.CheatUnlockMission(1);
         P.m_TimeObjective = 0.0f;
@@ -197,7 +196,7 @@ public class ProgressTests
     [Fact]
     public void MissionsScreenPlaysTheRewardSequenceAndComingSoonAndBack()
     {
-        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        TestWorld.Fresh();
         TestWorld.Boot();
         for (int level = 1; level <= 6; level++) PlayLevel(1, level, true);
         Assert.Equal(1, P.m_WorldMedalEarned);
@@ -236,7 +235,7 @@ public class ProgressTests
     [Fact]
     public void APanelTapOpensItsWorldOnlyWhenUnlockedAndAllowed()
     {
-        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        TestWorld.Fresh();
         TestWorld.Boot();
         MissionsScreen screen = OpenMissions();
         Panel(screen, 1).Button_Mission_OnClick();
@@ -254,7 +253,7 @@ public class ProgressTests
     [Fact]
     public void CutsceneTapsThroughItsLinesThenEndsTheLevelAndOpensTheMissions()
     {
-        string dir = TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        string dir = TestWorld.Fresh();
         TestWorld.Boot();
         P.CheatUnlockMission(1);
         P.GotoLevel(1, 6);
@@ -277,7 +276,7 @@ public class ProgressTests
     [Fact]
     public void EscapeSkipsTheIntroCutsceneToTheNextLevel()
     {
-        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        TestWorld.Fresh();
         TestWorld.Boot();
         P.GotoLevel(1, P.IntroCutsceneLevel);
         RunUntil("Level_1_1");
@@ -293,7 +292,7 @@ public class ProgressTests
     [Fact]
     public void CheatUnlocksEverythingAndRemoveAchievementsResetsTheProfile()
     {
-        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        TestWorld.Fresh();
         TestWorld.Boot();
         MainMenuScreen menu = Object.FindObjectOfType(typeof(MainMenuScreen)) as MainMenuScreen;
 
@@ -318,7 +317,7 @@ public class ProgressTests
     [Fact]
     public void AnAchievementIsReportedOnceAtItsGoalAndItsCountSurvivesARestart()
     {
-        string dir = TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        string dir = TestWorld.Fresh();
         TestWorld.Boot();
         string report = "UnlockAchievement(" + AchievementConfig.Id(AchievementConfig.ITEM.FLIP_WORLD) + ")";
         foreach (int qty in new int[] { 60, 40, 1 })
@@ -336,7 +335,7 @@ public class ProgressTests
     [Fact]
     public void AUFOIsFoundOncePerLevel()
     {
-        TestWorld.Fresh(); System.Console.SetOut(W); W.WriteLine("== " + new System.Diagnostics.StackFrame(0).GetMethod().Name);
+        TestWorld.Fresh();
         TestWorld.Boot();
         P.GotoLevel(1, 2);
         Assert.True(P.UFOInLevel());
