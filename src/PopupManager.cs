@@ -122,7 +122,6 @@ public class PopupManager : MonoBehaviour
     {
         // Using the current highest priority places the new popup on top of the stack.
         ShowPopup(i_Popup, m_HighestPriority, false, null);
-        PlayPopupIn();
     }
 
     /// <summary>
@@ -133,7 +132,6 @@ public class PopupManager : MonoBehaviour
     public void ShowPopup(ApplicationConfig.POPUP i_Popup, Callback<BasePopup> i_CallbackAddPopup)
     {
         ShowPopup(i_Popup, m_HighestPriority, false, i_CallbackAddPopup);
-        PlayPopupIn();
     }
 
     /// <summary>
@@ -169,7 +167,6 @@ public class PopupManager : MonoBehaviour
     public void ShowGenericPopup(ApplicationConfig.POPUP i_Popup, SetInfoPopup i_info)
     {
         ShowGenericPopup(i_Popup, m_HighestPriority, i_info, false, null);
-        PlayPopupIn();
     }
 
     /// <summary>

@@ -141,6 +141,7 @@ public class PopupTests
         Engine.PressKey(KeyCode.Escape);
         Engine.Step();
         Assert.Single(PopupManager.Instance.m_ListPopup);
+        Assert.Single(Fabric.EventManager.Played, "bob_UI_popup_in");
         quit.Button1OnTap();
         Assert.Empty(PopupManager.Instance.m_ListPopup);
         Assert.False(Engine.QuitRequested);
