@@ -15,24 +15,15 @@ namespace UnityEngine
 	public static class Application
 	{
 		internal static string e_PersistentDataPath = Path.Combine(AppContext.BaseDirectory, "data");
-		internal static double e_LoadTime;
 		static bool s_Loading;
 		static readonly List<string> s_Levels = new List<string>();
 
 		public static string persistentDataPath { get { return e_PersistentDataPath; } }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static NetworkReachability internetReachability { get; internal set; }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static bool isPlaying { get { return true; } }
 		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
-		public static string unityVersion { get { return "4.6.0f1"; } }
 		public static string loadedLevelName { get; private set; } = "";
-		public static int loadedLevel { get; private set; }
-		public static bool isLoadingLevel { get { return Engine.s_PendingLevel != null; } }
 
 		public static void OpenURL(string url) { Engine.OpenedUrls.Add(url); }
 		public static void Quit() { Engine.QuitRequested = true; }
@@ -43,7 +34,6 @@ namespace UnityEngine
 			if (Engine.s_InFrame || s_Loading) Engine.s_PendingLevel = name;
 			else LoadNow(name);
 		}
-		public static void LoadLevel(int index) { LoadLevel(index < s_Levels.Count ? s_Levels[index] : index.ToString()); }
 
 		internal static void LoadNow(string name)
 		{
@@ -52,19 +42,15 @@ namespace UnityEngine
 				if (!go.e_Destroyed && go.transform.parent == null && !go.e_DontDestroy) Engine.DestroyNow(go);
 			if (!s_Levels.Contains(name)) s_Levels.Add(name);
 			loadedLevelName = name;
-			loadedLevel = s_Levels.IndexOf(name);
-			e_LoadTime = Engine.s_Time;
 			Resources.Placeholder(name, false);
 			s_Loading = false;
-			Engine.SendToAll("OnLevelWasLoaded", loadedLevel);
+			Engine.SendToAll("OnLevelWasLoaded", s_Levels.IndexOf(name));
 		}
 
 		internal static void Clear()
 		{
 			internetReachability = NetworkReachability.NotReachable;
 			loadedLevelName = "";
-			loadedLevel = 0;
-			e_LoadTime = 0;
 			s_Loading = false;
 			s_Levels.Clear();
 		}
@@ -75,7 +61,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
 		public static Object Load(string path, Type type)
 		{
@@ -112,7 +97,6 @@ namespace UnityEngine
 		}
 
 		public static void UnloadUnusedAssets() { }
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		internal static void Clear()
 		{
@@ -169,25 +153,6 @@ namespace UnityEngine
 		public string text { get { return new StreamReader(new MemoryStream(e_Bytes), true).ReadToEnd(); } }
 	}
 
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
-
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-
-	public class AudioClip : Object
-	{
-		public float length { get; set; }
-	}
+	public class Texture : Object { }
+	public class Texture2D : Texture { }
 }

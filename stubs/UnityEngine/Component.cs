@@ -14,40 +14,25 @@ namespace UnityEngine
 		public Transform transform { get { return e_GameObject.transform; } }
 		public override string name { get { return e_GameObject.name; } set { e_GameObject.name = value; } }
 		public string tag { get { return e_GameObject.tag; } set { e_GameObject.tag = value; } }
-		public bool CompareTag(string t) { return e_GameObject.tag == t; }
 
 		public Renderer renderer { get { return e_GameObject.renderer; } }
 		public Collider collider { get { return e_GameObject.collider; } }
 		public Rigidbody rigidbody { get { return e_GameObject.rigidbody; } }
 		public Animation animation { get { return e_GameObject.animation; } }
-		public Camera camera { get { return e_GameObject.camera; } }
-		public Light light { get { return e_GameObject.light; } }
-		public AudioSource audio { get { return e_GameObject.audio; } }
 
 		public Component GetComponent(Type type) { return e_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return e_GameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return e_GameObject.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return e_GameObject.GetComponents(type); }
 		public T[] GetComponents<T>() { return e_GameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return e_GameObject.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() { return e_GameObject.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return e_GameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return e_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return e_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { e_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { e_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { e_GameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { e_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			e_GameObject.BroadcastMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
 	{
-		bool e_Enabled = true;
+		internal bool e_Enabled = true;
 
 		public bool enabled
 		{
@@ -66,18 +51,11 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
-
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			Engine.s_Invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, due = Engine.s_Time + time, repeat = repeatRate });
+			Engine.s_Invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, due = Engine.s_Time + time });
 		}
-		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(e => e.owner == (object)this); }
 		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(e => e.owner == (object)this && e.method == methodName); }
-		public bool IsInvoking() { return Engine.s_Invokes.Exists(e => e.owner == (object)this); }
 		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(e => e.owner == (object)this && e.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
@@ -87,10 +65,7 @@ namespace UnityEngine
 			object r = Engine.Call(this, methodName, value);
 			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(string methodName) { Engine.s_Coroutines.RemoveAll(c => c.owner == (object)this && c.method == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Engine.s_Coroutines.RemoveAll(c => c.owner == (object)this && c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.s_Coroutines.Remove(routine); }
 		public void StopAllCoroutines() { Engine.s_Coroutines.RemoveAll(c => c.owner == (object)this); }
 	}
 
@@ -111,7 +86,4 @@ namespace UnityEngine
 		internal float e_Seconds;
 		public WaitForSeconds(float seconds) { e_Seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

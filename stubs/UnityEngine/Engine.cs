@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -14,7 +15,7 @@ namespace UnityEngine
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static bool QuitRequested;
 
-		internal class InvokeEntry { public MonoBehaviour owner; public string method; public double due; public float repeat; }
+		internal class InvokeEntry { public MonoBehaviour owner; public string method; public double due; }
 
 		internal static readonly List<GameObject> s_Objects = new List<GameObject>();        // live, in creation order
 		internal static readonly List<Component> s_Components = new List<Component>();      // live, in creation order
@@ -82,6 +83,12 @@ namespace UnityEngine
 		public static void Step(float seconds = DefaultStep)
 		{
 			s_InFrame = true;
+			try { Frame(seconds); }
+			finally { s_InFrame = false; }
+		}
+
+		static void Frame(float seconds)
+		{
 			s_Frame++;
 			float dt = seconds * Time.timeScale;
 			s_RealTime += seconds;
@@ -121,7 +128,6 @@ namespace UnityEngine
 				Application.LoadNow(level);
 			}
 			Input.EndFrame();
-			s_InFrame = false;
 		}
 
 		static void SendToEnabled(string message)
@@ -173,6 +179,10 @@ namespace UnityEngine
 			{
 				Debug.LogException(e.InnerException);
 			}
+			catch (ArgumentException e)
+			{
+				Debug.LogException(e);
+			}
 			return true;
 		}
 
@@ -187,7 +197,15 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + name + "' couldn't be started!");
 				return null;
 			}
-			return m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+			try
+			{
+				return m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
+				return null;
+			}
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
@@ -243,28 +261,24 @@ namespace UnityEngine
 
 		static void RunInvokes()
 		{
-			InvokeEntry[] due = s_Invokes.FindAll(e => e.due <= s_Time + 1e-6).ToArray();
-			Array.Sort(due, (a, b) => a.due.CompareTo(b.due));
+			InvokeEntry[] due = s_Invokes.Where(e => e.due <= s_Time + 1e-6).OrderBy(e => e.due).ToArray();
 			foreach (InvokeEntry e in due)
 			{
 				if (!s_Invokes.Contains(e)) continue;
-				if (e.repeat > 0f) e.due += e.repeat;
-				else s_Invokes.Remove(e);
-				if (e.owner.e_Destroyed) s_Invokes.Remove(e);
-				else if (!Send(e.owner, e.method, null, false))
+				s_Invokes.Remove(e);
+				if (!e.owner.e_Destroyed && !Send(e.owner, e.method, null, false))
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
 			}
 		}
 
 		static void RunDestroys()
 		{
-			KeyValuePair<double, Object>[] all = s_Destroys.ToArray();
-			foreach (KeyValuePair<double, Object> d in all)
-				if (d.Key <= s_Time + 1e-6)
-				{
-					s_Destroys.Remove(d);
-					DestroyNow(d.Value);
-				}
+			KeyValuePair<double, Object>[] due;
+			while ((due = s_Destroys.Where(d => d.Key <= s_Time + 1e-6).ToArray()).Length > 0)
+			{
+				s_Destroys.RemoveAll(d => d.Key <= s_Time + 1e-6);
+				foreach (KeyValuePair<double, Object> d in due) DestroyNow(d.Value);
+			}
 		}
 
 		internal static void DestroyNow(Object obj)

@@ -13,10 +13,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool unregistered)
 		{
 			this.name = name;
@@ -29,14 +25,11 @@ namespace UnityEngine
 		public Transform transform { get { return e_Transform; } }
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
-		public bool isStatic { get; set; }
 		public bool activeSelf { get { return e_Active; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool activeInHierarchy
 		{
 			get { return e_Active && (e_Transform.e_Parent == null || e_Transform.e_Parent.gameObject.activeInHierarchy); }
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -50,9 +43,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public Component AddComponent(Type type)
 		{
@@ -66,7 +56,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className, typeof(Component))); }
 
 		public Component GetComponent(Type type)
 		{
@@ -75,22 +64,13 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in e_Components)
-				if (c.GetType().Name == type && !c.e_Destroyed) return c;
-			return null;
-		}
 
-		public Component[] GetComponents(Type type) { return Collect<Component>(type, false, true); }
 		public T[] GetComponents<T>() { return Collect<T>(typeof(T), false, true); }
-		public Component GetComponentInChildren(Type type)
+		public T GetComponentInChildren<T>()
 		{
-			Component[] all = Collect<Component>(type, true, false);
-			return all.Length > 0 ? all[0] : null;
+			T[] all = Collect<T>(typeof(T), true, false);
+			return all.Length > 0 ? all[0] : default(T);
 		}
-		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect<Component>(type, true, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return Collect<T>(typeof(T), true, false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(typeof(T), true, includeInactive); }
 
@@ -110,9 +90,6 @@ namespace UnityEngine
 					t.gameObject.Collect(type, true, includeInactive, found);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -122,22 +99,11 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (MonoBehaviour m in GetComponentsInChildren<MonoBehaviour>())
-				Engine.Send(m, methodName, value, true);
-		}
 
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in Engine.s_Objects)
 				if (!go.e_Destroyed && go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.s_Objects)
-				if (!go.e_Destroyed && go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
 	}

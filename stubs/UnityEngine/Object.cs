@@ -16,8 +16,6 @@ namespace UnityEngine
 		string e_Name = "";
 
 		public virtual string name { get { return e_Name; } set { e_Name = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return e_Id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override int GetHashCode() { return e_Id; }
 		public override bool Equals(object o) { return (o == null || o is Object) && this == (Object)o; }
@@ -39,7 +37,6 @@ namespace UnityEngine
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -77,7 +74,7 @@ namespace UnityEngine
 			Component comp = original as Component;
 			if (go == null && comp == null)
 			{
-				Object copy = (Object)original.MemberwiseClone();
+				Object copy = original is Material ? new Material((Material)original) : (Object)original.MemberwiseClone();
 				copy.e_Destroyed = false;
 				return copy;
 			}
@@ -124,6 +121,7 @@ namespace UnityEngine
 				if (c is Transform) continue;
 				Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
 				copy.e_GameObject = go;
+				if (c is Behaviour) ((Behaviour)copy).e_Enabled = ((Behaviour)c).e_Enabled;
 				go.e_Components.Add(copy);
 				map[c] = copy;
 			}
@@ -204,6 +202,4 @@ namespace UnityEngine
 			return true;
 		}
 	}
-
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 }

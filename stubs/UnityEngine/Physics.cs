@@ -11,13 +11,11 @@ namespace UnityEngine
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
 		FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
 	}
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public PhysicMaterial material { get; set; }
 		public Rigidbody attachedRigidbody
 		{
 			get
@@ -28,17 +26,15 @@ namespace UnityEngine
 			}
 		}
 
-		// The world box: the collider's own box (a BoxCollider's center and size, a sphere's radius, else the unit
-		// box) through the transform, turned into an axis-aligned box.
+		// The world box: the collider's own box (a BoxCollider's center and size, else the unit box) through the
+		// transform, turned into an axis-aligned box.
 		public Bounds bounds
 		{
 			get
 			{
 				Vector3 c = Vector3.zero, half = Vector3.one * 0.5f;
 				BoxCollider box = this as BoxCollider;
-				SphereCollider sphere = this as SphereCollider;
 				if (box != null) { c = box.center; half = box.size * 0.5f; }
-				if (sphere != null) { c = sphere.center; half = Vector3.one * sphere.radius; }
 				Transform t = transform;
 				Vector3 s = t.lossyScale;
 				half = new Vector3(Math.Abs(half.x * s.x), Math.Abs(half.y * s.y), Math.Abs(half.z * s.z));
@@ -59,15 +55,6 @@ namespace UnityEngine
 		public Vector3 size { get; set; } = Vector3.one;
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-	}
-
-	public class MeshCollider : Collider { }
-	public class PhysicMaterial : Object { }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
@@ -76,34 +63,12 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public RigidbodyConstraints constraints { get; set; }
 		public Vector3 inertiaTensor { get; set; } = Vector3.one;
-		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public bool detectCollisions { get; set; } = true;
-		public bool freezeRotation
-		{
-			get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-			set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
-		}
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public void WakeUp() { }
-		public void Sleep() { }
-		public bool IsSleeping() { return false; }
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			float dt = Time.fixedDeltaTime;
-			velocity += mode == ForceMode.Force ? force * dt / mass : mode == ForceMode.Impulse ? force / mass : mode == ForceMode.Acceleration ? force * dt : force;
-		}
 
 		internal void Move(float dt)
 		{
 			Vector3 v = velocity;
 			if (useGravity) v += Physics.gravity * dt;
-			if (drag > 0f) v *= Math.Max(0f, 1f - drag * dt);
 			RigidbodyConstraints c = constraints;
 			if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
 			if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
@@ -118,32 +83,19 @@ namespace UnityEngine
 		}
 	}
 
-	public struct ContactPoint
-	{
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public Collider thisCollider { get; internal set; }
-		public Collider otherCollider { get; internal set; }
-	}
-
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public struct LayerMask
@@ -172,17 +124,6 @@ namespace UnityEngine
 			return layer;
 		}
 		static int MaxLayer() { int m = 0; foreach (int l in s_Layers.Values) m = Math.Max(m, l); return m; }
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> p in s_Layers) if (p.Value == layer) return p.Key;
-			return "";
-		}
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames) mask |= 1 << NameToLayer(n);
-			return mask;
-		}
 	}
 
 	public static class Physics
@@ -248,20 +189,8 @@ namespace UnityEngine
 				Notify(b, "OnTrigger" + phase, a);
 				return;
 			}
-			Notify(a, "OnCollision" + phase, Hit(a, b));
-			Notify(b, "OnCollision" + phase, Hit(b, a));
-		}
-
-		static Collision Hit(Collider self, Collider other)
-		{
-			Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-			Vector3 p = other.ClosestPointOnBounds(self.bounds.center);
-			return new Collision
-			{
-				collider = other,
-				relativeVelocity = (rs != null ? rs.velocity : Vector3.zero) - (ro != null ? ro.velocity : Vector3.zero),
-				contacts = new[] { new ContactPoint { point = p, normal = (self.bounds.center - p).normalized, thisCollider = self, otherCollider = other } }
-			};
+			Notify(a, "OnCollision" + phase, new Collision { collider = b });
+			Notify(b, "OnCollision" + phase, new Collision { collider = a });
 		}
 
 		// To the collider's object, and to its body's object when the body is on a parent.
@@ -284,54 +213,31 @@ namespace UnityEngine
 			foreach (Collider c in Live<Collider>())
 			{
 				float d;
-				Vector3 n;
-				if ((layerMask & (1 << c.gameObject.layer)) != 0 && Hit(c.bounds, ray, out d, out n) && d <= distance && d < hitInfo.distance)
-					hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = n };
+				if ((layerMask & (1 << c.gameObject.layer)) != 0 && Hit(c.bounds, ray, out d) && d <= distance && d < hitInfo.distance)
+					hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
 			}
 			return hitInfo.collider != null;
 		}
-		public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, distance, layerMask);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
-		}
 
 		// Slab test of a ray against a box; the distance of entry (0 when the origin is inside).
-		static bool Hit(Bounds b, Ray r, out float dist, out Vector3 normal)
+		static bool Hit(Bounds b, Ray r, out float dist)
 		{
-			float tmin = 0f, tmax = float.PositiveInfinity;
-			normal = Vector3.zero;
+			float tmax = float.PositiveInfinity;
 			Vector3 lo = b.min, hi = b.max;
+			dist = 0f;
 			for (int i = 0; i < 3; i++)
 			{
 				float o = r.origin[i], d = r.direction[i];
-				dist = 0f;
 				if (Math.Abs(d) < 1e-8f)
 				{
 					if (o < lo[i] || o > hi[i]) return false;
 					continue;
 				}
 				float t1 = (lo[i] - o) / d, t2 = (hi[i] - o) / d;
-				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-				if (t1 > tmin)
-				{
-					tmin = t1;
-					normal = Vector3.zero;
-					if (i == 0) normal.x = -Math.Sign(d); else if (i == 1) normal.y = -Math.Sign(d); else normal.z = -Math.Sign(d);
-				}
-				tmax = Math.Min(tmax, t2);
-				if (tmin > tmax) { dist = 0f; return false; }
+				dist = Math.Max(dist, Math.Min(t1, t2));
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
+				if (dist > tmax) return false;
 			}
-			dist = tmin;
 			return true;
 		}
 

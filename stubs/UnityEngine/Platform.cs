@@ -8,35 +8,23 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get { return (float)Engine.s_Time; } }
-		public static float timeSinceLevelLoad { get { return (float)(Engine.s_Time - Application.e_LoadTime); } }
 		public static float deltaTime { get; internal set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float fixedDeltaTime { get; set; } = Engine.DefaultStep;
 		public static float realtimeSinceStartup { get { return (float)Engine.s_RealTime; } }
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount { get { return Engine.s_Frame; } }
 	}
 
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
 	public static class Screen
 	{
 		public static int width { get; internal set; }
 		public static int height { get; internal set; }
-		public static float dpi { get { return 160f; } }
 		public static ScreenOrientation orientation { get; set; }
 		public static bool autorotateToPortrait { get; set; }
 		public static bool autorotateToPortraitUpsideDown { get; set; }
 		public static bool autorotateToLandscapeLeft { get; set; }
 		public static bool autorotateToLandscapeRight { get; set; }
-		public static int sleepTimeout { get; set; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -54,8 +42,6 @@ namespace UnityEngine
 		public Vector2 position { get; }
 		public Vector2 deltaPosition { get; }
 		public TouchPhase phase { get; }
-		public float deltaTime { get { return Time.deltaTime; } }
-		public int tapCount { get { return 1; } }
 	}
 
 	public static class Input
@@ -67,7 +53,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static Vector3 acceleration { get; internal set; }
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static int touchCount { get { return e_Touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])e_Touches.Clone(); } }
 		public static Touch GetTouch(int index) { return e_Touches[index]; }
@@ -75,8 +60,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && e_MouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && e_MouseUp; }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static float GetAxis(string axisName) { return 0f; }
 
 		internal static void BeginFrame()
@@ -116,43 +99,23 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
 
 		public static void SetInt(string key, int value) { s_Values[key] = value; }
-		public static void SetFloat(string key, float value) { s_Values[key] = value; }
 		public static void SetString(string key, string value) { s_Values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { object v; return s_Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { object v; return s_Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return s_Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { s_Values.Remove(key); }
 		public static void DeleteAll() { s_Values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in device"; } }
-		public static string deviceName { get { return "Stand-in"; } }
-		public static string deviceUniqueIdentifier { get { return "0000000000000000"; } }
-		public static string operatingSystem { get { return "Android OS"; } }
-		public static int systemMemorySize { get { return 1024; } }
-		public static int graphicsMemorySize { get { return 256; } }
-		public static int processorCount { get { return 2; } }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 }

@@ -8,15 +8,9 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public int cullingMask { get; set; } = -1;
 		public float depth { get; set; }
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
-		public Color backgroundColor { get; set; }
-		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
 		// The first enabled camera of an active object, preferring one tagged MainCamera.
 		public static Camera main
@@ -28,41 +22,19 @@ namespace UnityEngine
 				{
 					Camera cam = c as Camera;
 					if (cam == null || !cam.isActiveAndEnabled) continue;
-					if (cam.CompareTag("MainCamera")) return cam;
+					if (cam.tag == "MainCamera") return cam;
 					if (first == null) first = cam;
 				}
 				return first;
 			}
 		}
 
-		public Ray ScreenPointToRay(Vector3 position)
+		// The ray from the camera through a screen point, for OnMouseDown (perspective, as the game's cameras are).
+		internal Ray ScreenPointToRay(Vector3 position)
 		{
 			float x = 2f * position.x / Math.Max(1, Screen.width) - 1f, y = 2f * position.y / Math.Max(1, Screen.height) - 1f;
-			Transform t = transform;
-			if (orthographic)
-				return new Ray(t.position + t.rotation * new Vector3(x * orthographicSize * aspect, y * orthographicSize, 0f), t.forward);
-			float tan = (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-			return new Ray(t.position, t.rotation * new Vector3(x * tan * aspect, y * tan, 1f));
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 p = transform.InverseTransformPoint(position);
-			float sx, sy;
-			if (orthographic) { sx = p.x / (orthographicSize * aspect); sy = p.y / orthographicSize; }
-			else
-			{
-				float tan = (float)Math.Tan(fieldOfView * Math.PI / 360.0), z = p.z == 0f ? 1e-6f : p.z;
-				sx = p.x / (z * tan * aspect);
-				sy = p.y / (z * tan);
-			}
-			return new Vector3((sx + 1f) * 0.5f * Screen.width, (sy + 1f) * 0.5f * Screen.height, p.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Ray r = ScreenPointToRay(position);
-			return orthographic ? r.origin + r.direction * position.z : r.GetPoint(position.z / Math.Max(1e-6f, Vector3.Dot(r.direction, transform.forward)));
+			float tan = (float)Math.Tan(fieldOfView * Math.PI / 360.0), aspect = (float)Screen.width / Math.Max(1, Screen.height);
+			return new Ray(transform.position, transform.rotation * new Vector3(x * tan * aspect, y * tan, 1f));
 		}
 	}
 
@@ -87,20 +59,11 @@ namespace UnityEngine
 
 		public Shader shader { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = new Vector2(1f, 1f);
-		public int renderQueue { get; set; } = 2000;
+		public Texture mainTexture { get { object v; return e_Props.TryGetValue("_MainTex", out v) ? v as Texture : null; } set { e_Props["_MainTex"] = value; } }
 
 		public bool HasProperty(string propertyName) { return e_Props.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color value) { e_Props[propertyName] = value; }
 		public Color GetColor(string propertyName) { object v; return e_Props.TryGetValue(propertyName, out v) && v is Color ? (Color)v : new Color(0f, 0f, 0f, 0f); }
-		public void SetTexture(string propertyName, Texture value) { e_Props[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { object v; return e_Props.TryGetValue(propertyName, out v) ? v as Texture : null; }
-		public void SetFloat(string propertyName, float value) { e_Props[propertyName] = value; }
-		public float GetFloat(string propertyName) { object v; return e_Props.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f; }
-		public void SetVector(string propertyName, Vector4 value) { e_Props[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { object v; return e_Props.TryGetValue(propertyName, out v) && v is Vector4 ? (Vector4)v : new Vector4(0f, 0f, 0f, 0f); }
 	}
 
 	public class Renderer : Component
@@ -109,25 +72,16 @@ namespace UnityEngine
 		bool e_Instanced;
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public int lightmapIndex { get; set; } = -1;
 		public Vector4 lightmapTilingOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
-		public Material sharedMaterial
-		{
-			get { return e_Materials.Length > 0 ? e_Materials[0] : null; }
-			set { if (e_Materials.Length == 0) e_Materials = new Material[1]; e_Materials[0] = value; }
-		}
 		public Material[] sharedMaterials { get { return (Material[])e_Materials.Clone(); } set { e_Materials = (Material[])value.Clone(); } }
 
 		// As in Unity, the first use gives this renderer its own copies of the shared materials.
 		public Material material
 		{
 			get { return materials[0]; }
-			set { sharedMaterial = value; e_Instanced = true; }
+			set { materials = new[] { value }; }
 		}
 		public Material[] materials
 		{
@@ -145,18 +99,7 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-
-	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-
-	public class Light : Behaviour
-	{
-		public LightType type { get; set; } = LightType.Point;
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
-		public float range { get; set; } = 10f;
-		public int cullingMask { get; set; } = -1;
-	}
+	public class Light : Behaviour { }
 
 	public class LightProbes : Object { }
 
@@ -166,20 +109,15 @@ namespace UnityEngine
 		public Texture2D lightmapNear { get; set; }
 	}
 
-	public enum LightmapsMode { Single = 0, Dual = 1, Directional = 2 }
-
 	public static class LightmapSettings
 	{
 		public static LightmapData[] lightmaps { get; set; } = new LightmapData[0];
 		public static LightProbes lightProbes { get; set; }
-		public static LightmapsMode lightmapsMode { get; set; }
 	}
 
 	public static class RenderSettings
 	{
 		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-		public static bool fog { get; set; }
-		public static Color fogColor { get; set; }
 	}
 
 	public static class Gizmos
@@ -188,24 +126,7 @@ namespace UnityEngine
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawRay(Vector3 from, Vector3 direction) { }
 	}
 
-	public class AudioSource : Behaviour
-	{
-		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { }
-	}
+	public class AudioSource : Behaviour { }
 }
