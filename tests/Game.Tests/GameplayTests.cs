@@ -241,8 +241,10 @@ public class GameplayTests
 		FreezeManager.Instance.AddFreeze(100f);
 		Engine.Step();
 		Assert.True(l.Bob.m_Frozen);
+		System.DateTime frozenAt = System.DateTime.Now;
 		Engine.SendApplicationFocus(false);
-		Assert.NotNull(LocalNotificationManager.Pending);
+		Assert.Equal("You have been unfrozen!", LocalNotificationManager.Pending.text);
+		Assert.InRange((LocalNotificationManager.Pending.time - frozenAt).TotalSeconds, 0.1, 0.3);   // one ReloadTime away
 
 		Thread.Sleep(250);
 		Engine.Step();

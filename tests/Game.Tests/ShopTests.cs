@@ -139,7 +139,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void LeaderboardAndPush_SubmitNothingSignedOut_AndKeepTheToken()
+	public void LeaderboardAndPush_SubmitNothingSignedOut_ShowTheServiceError_AndKeepTheToken()
 	{
 		TestWorld.Fresh();
 		TestWorld.Boot();
@@ -148,6 +148,8 @@ public class ShopTests
 		leaderboard.SubmitScore(100, 1, 1);
 		leaderboard.SubmitScore(100, 5, 1);
 		Assert.Empty(GooglePlayGameServicesManager.Calls);
+		Object.FindObjectOfType<MainMenuScreen>().Button_LeaderBoard_OnClick();
+		Assert.Equal(LocalizationManager.Instance.GetString("id_GoogleError_Title"), ShownOneButton().m_Title.Text);
 
 		PushNotifManager.Instance.RegistrationSucceed("token-1");
 		Assert.Equal("token-1", PushNotifManager.Instance.PushNotifToken);
