@@ -138,23 +138,26 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Collectables_BobTakesJellyKeyAndLastPiece()
+	public void Collectables_FallingBobTakesJellyKeyAndLastPiece()
 	{
 		Level l = Build();
 		GameObject doors = new GameObject("Doors");
 		Door red1 = AddDoor(doors, DoorManager.DoorType.Red), red2 = AddDoor(doors, DoorManager.DoorType.Red);
 		Door blue = AddDoor(doors, DoorManager.DoorType.Blue);
 		Manager<DoorManager>(m => m.m_DoorParent = doors);
-		GameObject jelly = Box("Jelly", 2f, 0f, true);
+		GameObject jelly = Box("Jelly", 0f, -2f, true);
 		jelly.AddComponent<CollectableGelatine>();
-		Box("Key", 4f, 0f, true).AddComponent<CollectableKey>().m_TypeToOpen = DoorManager.DoorType.Red;
-		Box("Piece", 6f, 0f, true).AddComponent<CollectableTarget>();
-		l.Bob.rigidbody.velocity = new Vector3(10f, 0f, 0f);
+		Box("Key", 0f, -4f, true).AddComponent<CollectableKey>().m_TypeToOpen = DoorManager.DoorType.Red;
+		Box("Piece", 0f, -6f, true).AddComponent<CollectableTarget>();
+		Engine.Step();
+		Physics.gravity = new Vector3(0f, -10f, 0f);   // Bob falls through them
+		l.Bob.rigidbody.useGravity = true;
+		l.Bob.rigidbody.velocity = new Vector3(0f, -10f, 0f);
 
 		Engine.Run(0.2f);
 		Assert.Equal(1, LevelManager.Instance.GelatinesAbsorbed);
 		Assert.True(Played(FabricManagerExt.SoundEvent.bob_col_gelatines));
-		Assert.Equal(2f, Pooled(l.Refs.m_JellyCollectFX).transform.position.x, 3);
+		Assert.Equal(-2f, Pooled(l.Refs.m_JellyCollectFX).transform.position.y, 3);
 		Assert.True(jelly == null);
 		Assert.False(red1.m_Opened);
 
