@@ -73,6 +73,18 @@ public class CollectableBonus : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Entering the trigger of the player's switched-on magnet pulls this object to the player.
+	/// </summary>
+	void OnTriggerEnter(Collider i_Collider)
+	{
+		InteractiveObjectPlayer lPlayer = RefManager.Instance.Player;
+		if (lPlayer && lPlayer.MagnetEnabled && i_Collider.gameObject == lPlayer.m_Magnet)
+		{
+			MoveTowardsTarget(lPlayer.m_Transform);
+		}
+	}
+
 	protected virtual void OnTriggerStay(Collider i_Collider)
 	{
 		Pickup(i_Collider);	

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Tells the frozen player how long until the freeze wears off. FreezeManager closes it when the
-/// player thaws, or the player with its button.
+/// player thaws, or the player with its button, which uses an unfreeze when one is held.
 /// </summary>
 public class ConfirmUnfreezePopup : BasePopup
 {
@@ -15,10 +15,21 @@ public class ConfirmUnfreezePopup : BasePopup
         m_Timer.Text = FreezeManager.Instance.GetTimeRemaining();
     }
 
-    // Also the handler of its button.
     public void ClosePopup()
     {
         Close(null);
+    }
+
+    // The handler of its button: spends an unfreeze when one is held and thaws the player.
+    public void UnfreezeOnClick()
+    {
+        ProgressionManager lProgression = ProgressionManager.Instance;
+        if (lProgression.m_UnfreezesUnlimited || lProgression.m_Unfreezes > 0)
+        {
+            lProgression.UseUnfreeze();
+            FreezeManager.Instance.RemoveAllFreeze();
+        }
+        ClosePopup();
     }
 }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The level's exit: its door is switched on once every piece is collected; m_EndLevelFix gives the
-/// camera's final rotation.
+/// player's final position and the camera's final rotation.
 /// </summary>
 public class EndLevel : MonoBehaviour
 {
@@ -26,5 +26,20 @@ public class EndLevel : MonoBehaviour
 	public void EnableDoor()
 	{
 		m_Door.SetActive(true);
+	}
+
+	/// <summary>
+	/// The player reaching the exit while its door is on is held at the exit, celebrates, and the
+	/// level ends once.
+	/// </summary>
+	void OnTriggerStay(Collider i_Collider)
+	{
+		InteractiveObjectPlayer lPlayer = i_Collider.GetComponent<InteractiveObjectPlayer>();
+		if (lPlayer && m_Door.activeSelf && !LevelManager.Instance.GameHasEnded)
+		{
+			lPlayer.FixToPosition(m_EndLevelFix.position, true);
+			lPlayer.EndLevel();
+			LevelManager.Instance.EndLevel();
+		}
 	}
 }

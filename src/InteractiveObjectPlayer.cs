@@ -80,6 +80,12 @@ public class InteractiveObjectPlayer : InteractiveObjectBase
 
 	public void RemoveFreezeEffect()
 	{
+		foreach(GameObject fx in m_FreezeFXs)
+		{
+			// Effects parented to the hero are detached and hidden, which returns them to the pool.
+			fx.transform.parent = null;
+			fx.SetActive(false);
+		}
 	}
 	
 	public void ActivateMagnet()
@@ -189,16 +195,10 @@ public class InteractiveObjectPlayer : InteractiveObjectBase
 	
 	private void SetActiveBob(bool i_Activate)
 	{
+		// Effects parented to the hero are removed before it reappears, so they do not come back
+		// with it.
 		if(i_Activate)
-		{
-			foreach(GameObject fx in m_FreezeFXs)
-			{
-				// Effects parented to the hero are detached and hidden before it reappears, so
-				// they do not come back with it.
-				fx.transform.parent = null;
-				fx.SetActive(false);
-			}
-		}
+			RemoveFreezeEffect();
 		m_Transform.gameObject.SetActive(i_Activate);
 	}
 }

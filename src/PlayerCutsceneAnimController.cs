@@ -17,29 +17,39 @@ public class PlayerCutsceneAnimController : MonoBehaviour
 	public Animation m_Animation;
 	public AnimationClip m_Ghost, m_Arrival, m_Celebration;
 
-	public AnimType CurrentAnim { get; private set; }
+	private AnimType m_CurrentAnim;
+
+	public AnimType CurrentAnim
+	{
+		get { return m_CurrentAnim; }
+	}
+
+	public bool IsCelebrating
+	{
+		get { return m_CurrentAnim == AnimType.CELEBRATION && IsPlaying(m_Celebration); }
+	}
 
 	void Update()
 	{
-		if (CurrentAnim == AnimType.GHOST && !IsPlaying(m_Ghost))
+		if (m_CurrentAnim == AnimType.GHOST && !IsPlaying(m_Ghost))
 			SetSkipAnim();
 	}
 
 	public void SetArrival()
 	{
-		CurrentAnim = AnimType.GHOST;
+		m_CurrentAnim = AnimType.GHOST;
 		Play(m_Ghost);
 	}
 
 	public void SetSkipAnim()
 	{
-		CurrentAnim = AnimType.ARRIVAL;
+		m_CurrentAnim = AnimType.ARRIVAL;
 		Play(m_Arrival);
 	}
 
 	public void SetCelebration()
 	{
-		CurrentAnim = AnimType.CELEBRATION;
+		m_CurrentAnim = AnimType.CELEBRATION;
 		Play(m_Celebration);
 	}
 

@@ -388,6 +388,22 @@ public class ProgressionManager : BaseManager
 		}
 	}
 
+	public void UseMagnet()
+	{
+		if (!m_MagnetsUnlimited && m_Magnets > 0)
+		{
+			m_Magnets--;
+		}
+	}
+
+	public void UseUnfreeze()
+	{
+		if (!m_UnfreezesUnlimited && m_Unfreezes > 0)
+		{
+			m_Unfreezes--;
+		}
+	}
+
 	#endregion
 
 	#region Player answers and counters

@@ -18,8 +18,18 @@ public class RefManager : MonoBehaviour
 	public GameObject m_IceCubePrefab;
 	public GameObject m_LightsParent;
 
-	public InteractiveObjectPlayer Player { get; private set; }
-	public InteractiveObjectCoverton Coverton { get; private set; }
+	private InteractiveObjectPlayer m_Player;
+	private InteractiveObjectCoverton m_Coverton;
+
+	public InteractiveObjectPlayer Player
+	{
+		get { return m_Player; }
+	}
+
+	public InteractiveObjectCoverton Coverton
+	{
+		get { return m_Coverton; }
+	}
 
 	void Awake()
 	{
@@ -34,11 +44,11 @@ public class RefManager : MonoBehaviour
 
 	public void RegisterPlayer(InteractiveObjectPlayer i_Player)
 	{
-		Player = i_Player;
+		m_Player = i_Player;
 	}
 
 	public void RegisterCoverton(InteractiveObjectCoverton i_Coverton)
 	{
-		Coverton = i_Coverton;
+		m_Coverton = i_Coverton;
 	}
 }

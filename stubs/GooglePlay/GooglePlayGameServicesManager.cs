@@ -1,6 +1,6 @@
 // Stand-in for the Google Play game services wrapper, a sign-in service not available on these machines:
-// IsAvailable and IsLoggedIn answer false, Login reports failure on a later frame; show, submit and
-// achievement calls are recorded in Calls.
+// IsAvailable and IsLoggedIn answer false (true only after a test's own TestSignIn call), Login reports
+// failure on a later frame; show, submit and achievement calls are recorded in Calls.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,19 +9,27 @@ public static class GooglePlayGameServicesManager
 	public const string LoginError = "Google Play game services are not available";
 	public static readonly List<string> Calls = new List<string>();  // e.g. "ShowAchievements", "SubmitLeaderboardScore(id,12)"
 
+	static bool s_TestSignedIn;
+
 	static GooglePlayGameServicesManager()
 	{
-		Engine.Resetting += Calls.Clear;
+		Engine.Resetting += delegate { Calls.Clear(); s_TestSignedIn = false; };
+	}
+
+	// Tests only: the player is signed in from now on.
+	public static void TestSignIn()
+	{
+		s_TestSignedIn = true;
 	}
 
 	public static bool IsAvailable()
 	{
-		return false;
+		return s_TestSignedIn;
 	}
 
 	public static bool IsLoggedIn()
 	{
-		return false;
+		return s_TestSignedIn;
 	}
 
 	// True: waiting for the answer, which is always a failure.

@@ -437,14 +437,16 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void Camera_ZoomOutStartsTheLevelAndADragTurnsTheWorldWithGravity()
+	public void Level_StartsByItselfBobFallsAndADragTurnsTheWorldWithGravity()
 	{
 		Level l = Build();
+		l.Bob.rigidbody.useGravity = true;
 		Engine.Step();
-		l.Cam.StartInitialZoomOut();
 		Assert.Equal(new Vector3(0f, -25f, 0f), Physics.gravity);
 		Assert.True(Played(FabricManagerExt.SoundEvent.bob_UI_zoom));
+		Assert.Equal(AnimType.ARRIVAL, l.Bob.m_CutsceneController.CurrentAnim);
 		Engine.Run(1.5f);
+		Assert.True(l.Bob.transform.position.y < -1f);
 		Assert.True(l.Cam.transform.position.z > 50f);
 
 		for (int i = 0; i < 10; i++)
@@ -465,8 +467,6 @@ public class GameplayTests
 	public void Camera_DoubleTapFlipsTheWorldAndAPinchZooms()
 	{
 		Level l = Build();
-		Engine.Step();
-		l.Cam.StartInitialZoomOut();
 		Engine.Run(1.5f);
 		Vector3 centre = new Vector3(512f, 384f, 0f);
 		for (int i = 0; i < 2; i++)
@@ -516,5 +516,76 @@ public class GameplayTests
 		Assert.False(done);
 		Engine.Run(1.5f);
 		Assert.True(done);
+	}
+
+	[Fact]
+	public void Exit_ShutDoesNothingOpenEndsSavesSubmitsOnceAndShowsTheMissions()
+	{
+		string dir = Application.persistentDataPath;
+		Level l = Build();
+		l.Exit.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		GooglePlayGameServicesManager.TestSignIn();
+		Engine.Run(0.5f);
+		Assert.False(LevelManager.Instance.GameHasEnded);
+
+		l.Exit.EnableDoor();
+		Engine.Step();
+		Assert.True(l.Bob.rigidbody.isKinematic);
+		Assert.Equal(AnimType.CELEBRATION, l.Bob.m_CutsceneController.CurrentAnim);
+		Assert.True(ProgressionManager.Instance.GetLevelData(1, 1).m_LevelCompleted);
+		Assert.True(ProgressionManager.Instance.WorldPlayed(1));
+		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dir, "User", "Guess", "ProgressLevelUser.svg")));
+		Assert.Equal(2, GooglePlayGameServicesManager.Calls.Count(c => c.StartsWith("SubmitLeaderboardScore")));
+		Engine.Run(1f);
+		Assert.Equal("MissionsScreen", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void Magnet_HeldAtTheStartIsSpentAndPullsAJellyToBob()
+	{
+		Level l = Build();
+		l.Bob.m_Magnet.transform.parent = l.Bob.transform;
+		l.Bob.m_Magnet.transform.localScale = new Vector3(10f, 10f, 1f);
+		l.Bob.m_Magnet.AddComponent<BoxCollider>().isTrigger = true;
+		Box("Jelly", 4f, 0f, true).AddComponent<CollectableGelatine>();
+		ProgressionManager.Instance.m_Magnets = 1;
+		Engine.Run(1f);
+		Assert.True(l.Bob.MagnetEnabled);
+		Assert.Equal(0, ProgressionManager.Instance.m_Magnets);
+		Assert.Equal(1, LevelManager.Instance.GelatinesAbsorbed);
+	}
+
+	[Fact]
+	public void FreezePopupButton_SpendsAHeldUnfreezeAndThawsBobElseOnlyCloses()
+	{
+		Level l = Build();
+		ProgressionManager.Instance.SetTutoFrozenDone();
+		ProgressionManager.Instance.m_Unfreezes = 1;
+		for (int held = 1; held >= 0; held--)
+		{
+			FreezeManager.Instance.AddFreeze(50f);   // two hits: the first starts the countdown
+			Engine.Step();
+			FreezeManager.Instance.AddFreeze(50f);
+			Engine.Run(2.5f);
+			((ConfirmUnfreezePopup)PopupManager.Instance.m_CurrentPopup).UnfreezeOnClick();
+			Engine.Run(1f);
+			Assert.Equal(0, ProgressionManager.Instance.m_Unfreezes);
+			Assert.Equal(held == 1 ? 0f : 1f, FreezeManager.Instance.FreezeRatio);
+			Assert.Equal(held == 0, l.Bob.m_Frozen);
+			Assert.Empty(PopupManager.Instance.m_ListPopup);
+		}
+	}
+
+	[Fact]
+	public void FreezeEffect_LeavesBobTwoSecondsAfterAHit()
+	{
+		Level l = Build();
+		Engine.Step();
+		l.Bob.ShowFreezeEffect(Vector3.zero, false);
+		GameObject fx = Pooled(l.Refs.m_FreezeGunHitFX);
+		Engine.Run(1.9f);
+		Assert.Equal(l.Bob.transform, fx.transform.parent);
+		Engine.Run(0.2f);
+		Assert.True(fx.transform.parent == null && !fx.activeSelf);
 	}
 }
