@@ -52,8 +52,9 @@ public static class Program
 		Console.WriteLine("game services: " + string.Join(", ", GooglePlayGameServicesManager.Calls));
 	}
 
-	// The top popup first, then the current screen, then any active object, as a wired button would.
-	static void Tap(string handler)
+	// The public handlers of the top popup first, then of the current screen and the active objects under it, as a
+	// wired button would: never a manager's method, so no start passes the purchase check.
+	public static void Tap(string handler)
 	{
 		List<MonoBehaviour> targets = new List<MonoBehaviour>();
 		BasePopup popup = TopPopup();
@@ -61,26 +62,26 @@ public static class Program
 		{
 			targets.Add(popup);
 		}
-		targets.Add(Object.FindObjectOfType(typeof(UIScreen)) as UIScreen);
-		targets.AddRange(Object.FindObjectsOfType(typeof(MonoBehaviour)).Cast<MonoBehaviour>().Where(b => b.gameObject.activeInHierarchy));
-
-		foreach (MonoBehaviour target in targets.Where(t => t != null))
+		UIScreen screen = Object.FindObjectOfType(typeof(UIScreen)) as UIScreen;
+		if (screen != null)
 		{
-			for (Type type = target.GetType(); type != null; type = type.BaseType)
+			targets.AddRange(screen.GetComponentsInChildren<MonoBehaviour>());
+		}
+
+		foreach (MonoBehaviour target in targets)
+		{
+			MethodInfo method = target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+			if (method != null)
 			{
-				MethodInfo method = type.GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				if (method != null)
+				try
 				{
-					try
-					{
-						method.Invoke(target, null);
-					}
-					catch (TargetInvocationException e)
-					{
-						Debug.LogException(e.InnerException);
-					}
-					return;
+					method.Invoke(target, null);
 				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException);
+				}
+				return;
 			}
 		}
 		Console.WriteLine("no handler named " + handler);

@@ -180,4 +180,17 @@ public class ShellTests
 		Assert.Equal("{0}/{1}", LocalizationManager.Instance.GetString("ID_HUD_Count"));
 		Assert.Equal("ID_NoSuchText", LocalizationManager.Instance.GetString("ID_NoSuchText"));
 	}
+
+	[Fact]
+	public void HostTap_ReachesNoPrivateOrOffScreenMethod()
+	{
+		string dir = TestWorld.Fresh();
+		TestWorld.Boot();
+		Program.Tap("AskAgeEnded");
+		Program.Tap("MagnetsUnlimited");
+		Program.Tap("SaveLevel");
+		Engine.Run(1f);
+		Assert.False(ProgressionManager.Instance.m_MagnetsUnlimited);
+		Assert.Empty(Directory.GetFiles(dir, "*.svg", SearchOption.AllDirectories));
+	}
 }
