@@ -182,6 +182,23 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void HelpScreen_ShowsTheTopicsInTurn_AndBackTakesItsTopicAlong()
+	{
+		TestWorld.Fresh();
+		TestWorld.Boot();
+		Tap(Screen<MainMenuScreen>().Button_Help_OnClick);
+		HelpPopup popup = PopupManager.Instance.m_CurrentPopup as HelpPopup;
+		Assert.Equal("HELP", popup.m_Title.Text);
+		Tap(popup.Button1OnTap);
+		Assert.Equal("MAIN MENU", (PopupManager.Instance.m_CurrentPopup as HelpPopup).m_Title.Text);
+
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Run(1f);
+		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
+		Assert.DoesNotContain(PopupManager.Instance.m_ListPopup, p => p is HelpPopup);
+	}
+
+	[Fact]
 	public void HostTap_ReachesNoPrivateOrOffScreenMethod()
 	{
 		string dir = TestWorld.Fresh();

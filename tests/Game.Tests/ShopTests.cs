@@ -155,4 +155,29 @@ public class ShopTests
 		Assert.Equal("token-1", PushNotifManager.Instance.PushNotifToken);
 		Assert.False(PushNotifManager.Instance.CheckForNotification());
 	}
+
+	static void Tap(string i_Handler)
+	{
+		Program.Tap(i_Handler);
+		Engine.Run(1f);
+	}
+
+	[Fact]
+	public void ShopScreenAndBundlePopup_ShowPrices_BuyUnpaidFailsGrantingNothing_AndGoBack()
+	{
+		BootOnline(new List<GooglePurchase>(), "magnet");
+		Tap("Button_Shop_OnClick");
+		Assert.Equal("1", Object.FindObjectOfType<ShopScreen>().m_PriceMagnets.Text);
+		Tap("Button_UnlimitedMagnets_OnClick");
+		Assert.Equal(LocalizationManager.Instance.GetString("ID_ShopsPopup_FailTitle"), ShownOneButton().m_Title.Text);
+		Tap("Button1OnTap");
+		Tap("Button_Back_OnClick");
+		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
+
+		Tap("Button_Bundle_OnClick");
+		Tap("ButtonBuyOnTap");
+		Assert.Equal(LocalizationManager.Instance.GetString("ID_ShopsPopup_FailTitle"), ShownOneButton().m_Title.Text);
+		Assert.Equal(0, ProgressionManager.Instance.m_Magnets);
+		Assert.False(ProgressionManager.Instance.m_MagnetsUnlimited);
+	}
 }
