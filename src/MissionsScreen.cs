@@ -62,6 +62,9 @@ public class MissionsScreen : UIScreen
 
 		m_AndroidCallback += BackOnClick;
 
+		// The panel prefab (Resources/Panel_MissionSelect), one per world
+		m_Panel = Resources.Load("Panel_MissionSelect") as GameObject;
+
 		// Set this as the Instance member
 		m_Instance = this;
 	}

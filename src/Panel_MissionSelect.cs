@@ -5,6 +5,7 @@ using UnityEngine;
 /// locked, its presidential medal. A tap opens the world when it is unlocked and clicks are
 /// allowed. The last panel is the "coming soon" folder, never unlocked.
 /// </summary>
+[RequireComponent(typeof(UIListItemContainer))]
 public class Panel_MissionSelect : MonoBehaviour
 {
 	public SpriteText m_TextName = null;

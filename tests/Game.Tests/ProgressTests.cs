@@ -45,20 +45,11 @@ public class ProgressTests
         return child.AddComponent<T>();
     }
 
-    // The missions screen with its panel prefab (scene content), then one panel per world.
+    // The missions screen, then one panel per world.
     static MissionsScreen OpenMissions()
     {
         ApplicationManager.Instance.LoadScreen(ApplicationConfig.SCREEN.MissionsScreen);
         RunUntil("MissionsScreen");
-        GameObject prefab = MissionsScreen.Instance.m_Panel;
-        prefab.AddComponent<UIListItemContainer>();
-        Panel_MissionSelect panel = prefab.AddComponent<Panel_MissionSelect>();
-        panel.m_TextName = Child<SpriteText>(prefab);
-        panel.m_TextId = Child<SpriteText>(prefab);
-        panel.m_Locked = new GameObject("Locked");
-        panel.m_Locked.transform.parent = prefab.transform;
-        panel.m_Medal = Child<PackedSprite>(prefab);
-        panel.m_Declassified = Child<PackedSprite>(prefab);
         Engine.Run(0.3f);
         return MissionsScreen.Instance;
     }
@@ -230,6 +221,24 @@ public class ProgressTests
 
         screen.Button_Back_OnClick();
         RunUntil("MainMenuScreen");
+    }
+
+    [Fact]
+    public void FromAStartWithWorld1Played_TheMissionsListTheWorlds_AndATapOpensAnUnlockedOne()
+    {
+        TestWorld.Fresh();
+        TestWorld.Boot();
+        P.CurrentWorldPlayed();
+        P.CheatUnlockMission(2);
+        Object.FindObjectOfType<MainMenuScreen>().Button_Play_OnClick();
+        RunUntil("MissionsScreen");
+        Engine.Run(0.3f);
+
+        MissionsScreen screen = MissionsScreen.Instance;
+        Assert.Equal(P.WorldsCount, screen.m_ScrollList.items.Count);
+        Assert.Equal(Loc("ID_MissionName_2"), Panel(screen, 1).m_TextName.Text);
+        Panel(screen, 1).Button_Mission_OnClick();
+        RunUntil("Level_2_1");
     }
 
     [Fact]
