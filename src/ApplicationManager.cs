@@ -86,7 +86,7 @@ public class ApplicationManager : MonoBehaviour
 		Create<LoaderManager>();
 
 		// These register their save steps in Start, so they come before ProfileManager, whose
-		// Start loads the global file.
+		// Start loads the saved files.
 		Create<OptionsManager>();
 		Create<FreezeManager>();
 		Create<HelpManager>();

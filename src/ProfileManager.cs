@@ -111,13 +111,13 @@ public class ProfileManager : BaseManager {
 
 	protected void Start()
 	{
-		// Loading waits for Start so that components which registered in their own Awake are
-		// included in the first load of the global file.
+		// Loading waits for Start so that components which registered in their own Awake or Start
+		// (created before this one) are included in the first load of the files.
 		InitProfileManager();
 	}
 
 	public void InitProfileManager(){
-		LoadGlobalFiles();
+		LoadAllFiles();
 		LoadDataRessource();
 	}
 

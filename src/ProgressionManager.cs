@@ -94,9 +94,6 @@ public class ProgressionManager : BaseManager
 		}
 	}
 
-	/// <summary>
-	/// ProfileManager loads only the global file at its start, so the progress file is loaded here.
-	/// </summary>
 	void Start()
 	{
 		if (m_Instance != this)
@@ -105,7 +102,6 @@ public class ProgressionManager : BaseManager
 		}
 
 		Register();
-		ProfileManager.Instance.LoadDataFromFile(ProfileManager.UserFiles.ProgressLevelUser);
 	}
 
 	#endregion

@@ -170,4 +170,18 @@ public class PopupTests
         Assert.False(HelpManager.Instance.ShowTuto(HelpManager.HelpType.Portals, () => calls++));
         Assert.Empty(PopupManager.Instance.m_ListPopup);
     }
+
+    [Fact]
+    public void Help_ATopicShownOnceStaysShownAfterARestart()
+    {
+        string dir = TestWorld.Fresh();
+        TestWorld.Boot();
+        Assert.True(HelpManager.Instance.ShowTuto(HelpManager.HelpType.Zoom, null));
+        Engine.SendApplicationQuit();
+
+        Engine.Reset();
+        Engine.SetDataPath(dir);
+        TestWorld.Boot();
+        Assert.False(HelpManager.Instance.ShowTuto(HelpManager.HelpType.Zoom, null));
+    }
 }
