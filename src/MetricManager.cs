@@ -378,20 +378,14 @@ public class MetricManager : MonoBehaviour
        {
            if (!ab_isClosing)
            {
-               StopCoroutine("will_sendMetricData");
-               StartCoroutine("will_sendMetricData");
+               if (!IsInvoking("SendMetricData"))
+                   Invoke("SendMetricData", 0.5f);
            }
            else
            {
                SendMetricData();
            }
        }
-   }
-
-   private IEnumerator will_sendMetricData()
-   {
-       yield return new WaitForSeconds(0.5f);
-       SendMetricData();
    }
 
    private void SendMetricData()

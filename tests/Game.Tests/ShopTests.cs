@@ -180,4 +180,15 @@ public class ShopTests
 		Assert.Equal(0, ProgressionManager.Instance.m_Magnets);
 		Assert.False(ProgressionManager.Instance.m_MagnetsUnlimited);
 	}
+
+	[Fact]
+	public void Metrics_ThreeQueuedAreSentInOneRequest()
+	{
+		TestWorld.Fresh();
+		TestWorld.Boot();
+		ServerRequestManager.Sent.Clear();
+		for (int i = 0; i < 3; i++) MetricManager.Instance.AddMetric(ApplicationConfig.METRICNAMES.METRIC_DEVICEINFO, false);
+		Engine.Run(1f);
+		Assert.Equal(3, Assert.Single(ServerRequestManager.Sent).Split("\"mid\"").Length - 1);
+	}
 }
