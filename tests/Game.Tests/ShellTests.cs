@@ -180,4 +180,34 @@ public class ShellTests
 		Assert.Equal("{0}/{1}", LocalizationManager.Instance.GetString("ID_HUD_Count"));
 		Assert.Equal("ID_NoSuchText", LocalizationManager.Instance.GetString("ID_NoSuchText"));
 	}
+
+	[Fact]
+	public void HelpScreen_ShowsTheTopicsInTurn_AndBackTakesItsTopicAlong()
+	{
+		TestWorld.Fresh();
+		TestWorld.Boot();
+		Tap(Screen<MainMenuScreen>().Button_Help_OnClick);
+		HelpPopup popup = PopupManager.Instance.m_CurrentPopup as HelpPopup;
+		Assert.Equal("HELP", popup.m_Title.Text);
+		Tap(popup.Button1OnTap);
+		Assert.Equal("MAIN MENU", (PopupManager.Instance.m_CurrentPopup as HelpPopup).m_Title.Text);
+
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Run(1f);
+		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
+		Assert.DoesNotContain(PopupManager.Instance.m_ListPopup, p => p is HelpPopup);
+	}
+
+	[Fact]
+	public void HostTap_ReachesNoPrivateOrOffScreenMethod()
+	{
+		string dir = TestWorld.Fresh();
+		TestWorld.Boot();
+		Program.Tap("AskAgeEnded");
+		Program.Tap("MagnetsUnlimited");
+		Program.Tap("SaveLevel");
+		Engine.Run(1f);
+		Assert.False(ProgressionManager.Instance.m_MagnetsUnlimited);
+		Assert.Empty(Directory.GetFiles(dir, "*.svg", SearchOption.AllDirectories));
+	}
 }
