@@ -467,11 +467,6 @@ public class ProgressionManager : BaseManager
 		ProfileManager.Instance.Register(new RegisteredGameData(ProfileManager.ManagerId.Progression, LoadGame, SaveGame, ResetData), ProfileManager.UserFiles.ProgressLevelUser);
 	}
 
-	public void UnRegister()
-	{
-		ProfileManager.Instance.Unregister(ProfileManager.ManagerId.Progression, ProfileManager.UserFiles.ProgressLevelUser);
-	}
-
 	/// <summary>
 	/// A new game: only the first world's first level is open.
 	/// </summary>

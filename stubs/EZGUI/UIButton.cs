@@ -1,6 +1,4 @@
-// Stand-in for EZ GUI's UIButton (the UI plug-in's button): control state, and a tap that calls
-// methodToInvoke on scriptWithMethodToInvoke by name, as the plug-in does. Nothing is drawn or touched.
-using System.Reflection;
+// Stand-in for EZ GUI's UIButton (the UI plug-in's button): control state. Nothing is drawn or touched.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
@@ -11,9 +9,6 @@ public class UIButton : MonoBehaviour
 		ACTIVE,
 		DISABLED
 	}
-
-	public MonoBehaviour scriptWithMethodToInvoke;
-	public string methodToInvoke = string.Empty;
 
 	CONTROL_STATE m_State = CONTROL_STATE.NORMAL;
 
@@ -32,20 +27,5 @@ public class UIButton : MonoBehaviour
 	public void SetControlState(CONTROL_STATE s)
 	{
 		m_State = s;
-	}
-
-	// What a player's tap does: nothing while disabled, else the wired method is called at once.
-	public void Tap()
-	{
-		if (!controlIsEnabled || scriptWithMethodToInvoke == null || string.IsNullOrEmpty(methodToInvoke))
-			return;
-		MethodInfo method = scriptWithMethodToInvoke.GetType().GetMethod(methodToInvoke,
-			BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-		if (method == null)
-		{
-			Debug.LogWarning("UIButton: no method " + methodToInvoke + " on " + scriptWithMethodToInvoke.GetType().Name);
-			return;
-		}
-		method.Invoke(scriptWithMethodToInvoke, BindingFlags.DoNotWrapExceptions, null, null, null);
 	}
 }

@@ -40,16 +40,6 @@ namespace Fabric
 			get { return s_Instance; }
 		}
 
-		public bool PostEvent(string eventName)
-		{
-			return PostEvent(eventName, EventAction.PlaySound, null, null);
-		}
-
-		public bool PostEvent(string eventName, GameObject parentGameObject)
-		{
-			return PostEvent(eventName, EventAction.PlaySound, null, parentGameObject);
-		}
-
 		public bool PostEvent(string eventName, EventAction eventAction, GameObject parentGameObject)
 		{
 			return PostEvent(eventName, eventAction, null, parentGameObject);

@@ -19,11 +19,6 @@ namespace UnityEngine
 		{
 		}
 
-		public void Call(string methodName, params object[] args)
-		{
-			Call<object>(methodName, args);
-		}
-
 		public T Call<T>(string methodName, params object[] args)
 		{
 			switch (methodName)

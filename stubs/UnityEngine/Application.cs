@@ -9,7 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
@@ -21,7 +20,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return e_PersistentDataPath; } }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 		public static NetworkReachability internetReachability { get; internal set; }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool runInBackground { get; set; }
 		public static string loadedLevelName { get; private set; } = "";
 

@@ -1,5 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): the attributes the scripts carry. Only SerializeField and
-// RequireComponent change anything here (Instantiate copies serialized fields; AddComponent adds required ones).
+// Stand-in for Unity's engine (UnityEngine): the attributes the scripts carry. Only SerializeField changes anything
+// here (Instantiate copies serialized fields).
 using System;
 
 namespace UnityEngine
@@ -23,15 +23,6 @@ namespace UnityEngine
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		internal readonly Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

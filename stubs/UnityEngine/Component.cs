@@ -56,7 +56,6 @@ namespace UnityEngine
 			Engine.s_Invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, due = Engine.s_Time + time });
 		}
 		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(e => e.owner == (object)this && e.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(e => e.owner == (object)this && e.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -66,7 +65,6 @@ namespace UnityEngine
 			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
 		public void StopCoroutine(string methodName) { Engine.s_Coroutines.RemoveAll(c => c.owner == (object)this && c.method == methodName); }
-		public void StopAllCoroutines() { Engine.s_Coroutines.RemoveAll(c => c.owner == (object)this); }
 	}
 
 	public class YieldInstruction { }

@@ -47,7 +47,6 @@ namespace UnityEngine
 			OpenedUrls.Clear();
 			QuitRequested = false;
 			Input.Clear();
-			PlayerPrefs.DeleteAll();
 			Application.Clear();
 			Resources.Clear();
 			Physics.Clear();

@@ -46,9 +46,6 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.e_GameObject = this;
 			e_Components.Add(c);
@@ -98,13 +95,6 @@ namespace UnityEngine
 					received |= Engine.Send((MonoBehaviour)c, methodName, value, true);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Engine.s_Objects)
-				if (!go.e_Destroyed && go.name == name && go.activeInHierarchy) return go;
-			return null;
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Time, Screen, Input, Touch, PlayerPrefs, SystemInfo, Debug and their
+// Stand-in for Unity's engine (UnityEngine): Time, Screen, Input, Touch, SystemInfo, Debug and their
 // enums. Time and input change only through the frame loop (Engine.cs); nothing here reads the machine's clock.
 using System;
 using System.Collections.Generic;
@@ -94,18 +94,6 @@ namespace UnityEngine
 		Menu = 319, Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	public static class PlayerPrefs
-	{
-		static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
-
-		public static void SetInt(string key, int value) { s_Values[key] = value; }
-		public static void SetString(string key, string value) { s_Values[key] = value; }
-		public static int GetInt(string key, int defaultValue = 0) { object v; return s_Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { object v; return s_Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-		public static void DeleteAll() { s_Values.Clear(); }
-	}
-
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in device"; } }
@@ -113,7 +101,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }

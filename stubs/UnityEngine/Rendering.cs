@@ -10,7 +10,6 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		public float farClipPlane { get; set; } = 1000f;
 		public int cullingMask { get; set; } = -1;
-		public float depth { get; set; }
 
 		// The first enabled camera of an active object, preferring one tagged MainCamera.
 		public static Camera main
@@ -38,10 +37,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public class Shader : Object { }
 
 	// A table of named properties: what is set can be read back; HasProperty tells what was set.
 	public class Material : Object

@@ -10,18 +10,10 @@ using SV = ControlTweenAbstract.SavedVariables;
 
 public static class ValnorexTween
 {
-    // In, Out and InOut of each curve family, in this order, then linear and spring
-    public enum EaseType
-    {
-        easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-        easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInCirc, easeOutCirc, easeInOutCirc, easeInBounce, easeOutBounce, easeInOutBounce,
-        easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic,
-        linear, spring
-    }
+    // the game passes no ease type and no loop type: every tween is linear and runs once
+    public enum EaseType { linear }
 
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none }
 
     // material colour names; the tweens here drive the main colour (_Color)
     public enum NamedValueColor { _Color, _SpecColor, _Emission, _ReflectColor }
@@ -133,11 +125,7 @@ public static class ValnorexTween
         sv._name = a["name"] as string;
         sv.time = Mathf.Max(0f, Float(a, "time", 1f));
         sv.delay = Float(a, "delay", 0f);
-        sv.easeType = a.Contains("easetype") ? Parse<EaseType>(a["easetype"]) : EaseType.linear;
-        EaseType ease = sv.easeType;
-        sv.ease = (start, end, value) => start + (end - start) * Curve(ease, value);
-        sv.loopType = a.Contains("looptype") ? Parse<LoopType>(a["looptype"]) : LoopType.none;
-        sv.loop = sv.loopType != LoopType.none;
+        sv.ease = (start, end, value) => start + (end - start) * value;
         sv.isLocal = a.Contains("islocal") && (bool)a["islocal"];
         sv.space = a.Contains("space") ? Parse<Space>(a["space"]) : Space.Self;
         sv.useRealTime = a.Contains("ignoretimescale") && (bool)a["ignoretimescale"];
@@ -236,7 +224,7 @@ public static class ValnorexTween
             sv.physics = true;
         }
 
-        sv.percentage = sv.reverse ? 1f : 0f;
+        sv.percentage = 0f;
         sv.runningTime = 0f;
         sv.lastRealTime = Time.realtimeSinceStartup;
         if (m == "from") sv.apply(sv);
@@ -251,28 +239,18 @@ public static class ValnorexTween
         sv.runningTime += sv.useRealTime ? now - sv.lastRealTime : Time.deltaTime;
         sv.lastRealTime = now;
         float done = sv.time > 0f ? sv.runningTime / sv.time : 1f;
-        sv.percentage = Mathf.Clamp01(sv.reverse ? 1f - done : done);
+        sv.percentage = Mathf.Clamp01(done);
         sv.apply(sv);
         Call(sv.m_callbackUpdate, sv.m_callbackWithArgsUpdate, sv.m_callbackArgUpdate);
     }
 
-    // true when the tween is over; a loop starts again, a ping-pong turns back
+    // true: the tween is over
     public static bool TweenComplete(ref SV sv)
     {
-        sv.percentage = sv.reverse ? 0f : 1f;
+        sv.percentage = 1f;
         sv.apply(sv);
         Call(sv.m_callbackComplete, sv.m_callbackWithArgsComplete, sv.m_callbackArgComplete);
         sv.runningTime = 0f;
-        if (sv.loopType == LoopType.loop)
-        {
-            sv.percentage = 0f;
-            return false;
-        }
-        if (sv.loopType == LoopType.pingPong)
-        {
-            sv.reverse = !sv.reverse;
-            return false;
-        }
         sv.isRunning = false;
         ControlTweenAbstract.DisableKinematic(sv);
         return true;
@@ -436,50 +414,5 @@ public static class ValnorexTween
     {
         if (t <= 0f || t >= 1f) return 0f;
         return amplitude * Mathf.Pow(2f, -10f * t) * Mathf.Sin(t * 2f * Mathf.PI / 0.3f);
-    }
-
-    //-----------------------------------------------------------------------------
-    // Ease curves: 0 at 0 and 1 at 1
-    //-----------------------------------------------------------------------------
-
-    static float Curve(EaseType ease, float t)
-    {
-        if (ease == EaseType.linear) return t;
-        if (ease == EaseType.spring)
-        {
-            t = Mathf.Clamp01(t);
-            return (Mathf.Sin(t * Mathf.PI * (0.2f + 2.5f * t * t * t)) * Mathf.Pow(1f - t, 2.2f) + t) * (1f + 1.2f * (1f - t));
-        }
-        int family = (int)ease / 3, kind = (int)ease % 3;
-        if (kind == 0) return In(family, t);
-        if (kind == 1) return 1f - In(family, 1f - t);
-        return t < 0.5f ? In(family, 2f * t) / 2f : 1f - In(family, 2f - 2f * t) / 2f;
-    }
-
-    // the "in" curve of each family: quad, cubic, quart, quint, sine, expo, circ, bounce, back, elastic
-    static float In(int family, float t)
-    {
-        switch (family)
-        {
-            case 0: return t * t;
-            case 1: return t * t * t;
-            case 2: return t * t * t * t;
-            case 3: return t * t * t * t * t;
-            case 4: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
-            case 5: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
-            case 6: return 1f - Mathf.Sqrt(Mathf.Max(0f, 1f - t * t));
-            case 7: return 1f - BounceOut(1f - t);
-            case 8: return t * t * (2.70158f * t - 1.70158f);
-            default: return t <= 0f || t >= 1f ? t : -Mathf.Pow(2f, 10f * (t - 1f)) * Mathf.Sin((t - 1.075f) * 2f * Mathf.PI / 0.3f);
-        }
-    }
-
-    static float BounceOut(float t)
-    {
-        if (t < 1f / 2.75f) return 7.5625f * t * t;
-        if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return 7.5625f * t * t + 0.75f; }
-        if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
-        t -= 2.625f / 2.75f;
-        return 7.5625f * t * t + 0.984375f;
     }
 }

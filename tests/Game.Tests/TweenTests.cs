@@ -88,20 +88,6 @@ public class TweenTests
     }
 
     [Fact]
-    public void PingPongLoopComesBack()
-    {
-        TestWorld.Fresh();
-        GameObject go;
-        NewTweener(out go).MoveTo(go, new Hashtable { { "position", new Vector3(2f, 0f, 0f) }, { "time", 0.5f }, { "looptype", ValnorexTween.LoopType.pingPong } });
-
-        Engine.Run(0.5f);
-        Assert.InRange(go.transform.position.x, 1.8f, 2f);
-        Engine.Run(0.5f);
-        Assert.InRange(go.transform.position.x, 0f, 0.2f);
-        Assert.Equal(1, ControlTweenAbstract.Count(go));
-    }
-
-    [Fact]
     public void TweenedBodyIsKinematicUntilTheEndOnlyWhenTheTweenMadeItSo()
     {
         TestWorld.Fresh();
