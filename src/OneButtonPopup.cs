@@ -15,14 +15,19 @@ public class OneButtonPopup : BasePopup
     {
         PopupManager.SetInfoOneButton info = i_Info as PopupManager.SetInfoOneButton;
 
-        m_Title.Text = info.s_Title;
-        m_Message.Text = info.s_Message;
+        SetInfo(info.s_Title, info.s_Message, info.s_TextBtn1, info.s_Callback1);
+    }
+
+    protected void SetInfo(string i_Title, string i_Message, string i_TextBtn1, Callback i_Callback1)
+    {
+        m_Title.Text = i_Title;
+        m_Message.Text = i_Message;
         // An empty label keeps the prefab's own.
-        if (!string.IsNullOrEmpty(info.s_TextBtn1))
+        if (!string.IsNullOrEmpty(i_TextBtn1))
         {
-            m_TextButton1.Text = info.s_TextBtn1;
+            m_TextButton1.Text = i_TextBtn1;
         }
-        m_Callback1 = info.s_Callback1;
+        m_Callback1 = i_Callback1;
     }
 
     public void Button1OnTap()

@@ -669,7 +669,11 @@ public class PopupManager : MonoBehaviour
             s_TextBtn1 = TextBtn1;
         }
 
-        public SetInfoOneButton(string Title, string Message) : this(Title, Message, null, null) { }
+        public SetInfoOneButton(string Title, string Message)
+        {
+            s_Title = Title;
+            s_Message = Message;
+        }
     }
 
     /// <summary>

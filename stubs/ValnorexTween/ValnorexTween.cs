@@ -1,4 +1,4 @@
-// Stand-in for the ValnorexTween tween library (iTween-like): the builders put a tween's arguments into a table,
+// Stand-in for the ValnorexTween tween library: the builders put a tween's arguments into a table,
 // RetrieveArgs turns the table into a ControlTweenAbstract.SavedVariables entry, and the owner (ControlTweenForPhysic)
 // steps that entry with TweenStart, TweenUpdate, TweenComplete and LookUpdate. It steps the game's own type, so it is
 // compiled into the game's assembly (src/Game.csproj), not into Stubs.
