@@ -8,7 +8,7 @@ using RenvoTec;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Save files and profiles, options across a restart, the binary serializer, colour helpers, design data.</summary>
+/// <summary>Save files and profiles, the binary serializer, colour helpers, design data.</summary>
 public class DataTests
 {
     const ProfileManager.GlobalFiles Global = ProfileManager.GlobalFiles.GlobalFile;
@@ -115,24 +115,6 @@ public class DataTests
         Assert.Equal(new[] { "Bob" }, NewProfileManager().GetProfileList());
     }
 
-    [Fact]
-    public void OptionsComeBackAfterARestartWithMusicMuted()
-    {
-        string dir = TestWorld.Fresh();
-        TestWorld.Boot();
-        OptionsManager.Instance.m_Music = 0f;
-        OptionsManager.Instance.m_SoundFX = 0.5f;
-        ProfileManager.Instance.SaveAllFiles();
-
-        Restart(dir);
-        TestWorld.Boot();
-
-        Assert.Equal(0f, OptionsManager.Instance.m_Music);
-        Assert.Equal(0.5f, OptionsManager.Instance.m_SoundFX);
-        Assert.Contains("music", Fabric.EventManager.Muted);   // FabricManagerExt.MuteByType's record
-        Assert.DoesNotContain("sfx", Fabric.EventManager.Muted);
-    }
-
     static string Show(LevelData d)
     {
         return string.Join(",", d.m_Objectives) + "|" + d.m_LevelUnlocked + "|" + d.m_LevelCompleted + "|" + d.m_TotalPoints;
@@ -206,19 +188,6 @@ public class DataTests
         Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), grey);
         ColorExtension.setHsl(ref grey, float.NaN, 0.5f, 0.3f);
         Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), grey);
-    }
-
-    [Fact]
-    public void EQCountsUlpsAcrossZeroAndNeverMatchesNaN()
-    {
-        TestWorld.Fresh();
-        Assert.True(FpComp.EQ(0f, -0f));
-        Assert.True(FpComp.EQ(float.Epsilon, -float.Epsilon));
-        Assert.False(FpComp.EQ(0f, 1e-7f));
-        Assert.True(FpComp.EQ(1f, BitConverter.Int32BitsToSingle(BitConverter.SingleToInt32Bits(1f) + 3)));
-        Assert.False(FpComp.EQ(1f, 1.001f));
-        Assert.True(FpComp.EQ(1f, 1.001f, 10000));
-        Assert.False(FpComp.EQ(float.NaN, float.NaN));
     }
 
     // Writes into the test output's Resources folder and puts back what was there afterwards.

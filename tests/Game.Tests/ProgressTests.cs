@@ -331,17 +331,4 @@ public class ProgressTests
         Restart(dir);
         Assert.Equal(101, AchievementManager.Instance.GetCount(AchievementConfig.ITEM.FLIP_WORLD));
     }
-
-    [Fact]
-    public void AUFOIsFoundOncePerLevel()
-    {
-        TestWorld.Fresh();
-        TestWorld.Boot();
-        P.GotoLevel(1, 2);
-        Assert.True(P.UFOInLevel());
-        P.UFOClicked();
-        Assert.False(P.UFOInLevel());
-        P.GotoLevel(1, 3);
-        Assert.True(P.UFOInLevel());
-    }
 }

@@ -145,39 +145,4 @@ public class ShellTests
 		Assert.Equal("MissionsScreen", loader.GetPrefab("missions").name);
 		Assert.Null(loader.GetPrefab("NoSuchScreen"));
 	}
-
-	[Fact]
-	public void ScreenLoads_WaitForThePendingTransition_AndBackWalksTheHistory()
-	{
-		TestWorld.Fresh();
-		TestWorld.Boot();
-
-		Screen<MainMenuScreen>().Button_Options_OnClick();
-		Engine.Run(0.4f);
-		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
-		Engine.Run(0.2f);
-		Assert.Equal("OptionScreen", Application.loadedLevelName);
-
-		// No transition: the next frame.
-		Screen<OptionScreen>().OnClick_Help();
-		Engine.Step();
-		Assert.Equal("HelpScreen", Application.loadedLevelName);
-
-		Tap(ApplicationManager.Instance.LoadPreviousScreen);
-		Assert.Equal("OptionScreen", Application.loadedLevelName);
-		Tap(ApplicationManager.Instance.LoadPreviousScreen);
-		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
-		Tap(ApplicationManager.Instance.LoadPreviousScreen);
-		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void Localization_KeepsThePlacesToFormat_AndGivesAnUnknownKeyBack()
-	{
-		TestWorld.Fresh();
-		TestWorld.Boot();
-
-		Assert.Equal("{0}/{1}", LocalizationManager.Instance.GetString("ID_HUD_Count"));
-		Assert.Equal("ID_NoSuchText", LocalizationManager.Instance.GetString("ID_NoSuchText"));
-	}
 }

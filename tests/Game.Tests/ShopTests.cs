@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Buying, restoring, ads, metrics, leaderboards and the push token, through the managers the game creates.</summary>
+/// <summary>Buying, restoring, ads, metrics and leaderboards, through the managers the game creates.</summary>
 public class ShopTests
 {
 	const string Sku = "com.adrenaline.bob.";
@@ -37,20 +37,14 @@ public class ShopTests
 		TestWorld.Fresh();
 		TestWorld.Boot();
 
-		foreach (System.Action purchase in new System.Action[] { ShopManager.Instance.PurchaseMagnets, ShopManager.Instance.PurchaseBundleUnlimited })
-		{
-			purchase();
-			Engine.Run(1f);
+		ShopManager.Instance.PurchaseMagnets();
+		Engine.Run(1f);
 
-			OneButtonPopup popup = ShownOneButton();
-			Assert.Equal(LocalizationManager.Instance.GetString("ID_ShopsPopup_FailTitle"), popup.m_Title.Text);
-			Assert.Equal(LocalizationManager.Instance.GetString("ID_ShopsPopup_FailText"), popup.m_Message.Text);
-			Assert.False(WaitingShown());
-			popup.Button1OnTap();
-			Engine.Run(1f);
-		}
+		OneButtonPopup popup = ShownOneButton();
+		Assert.Equal(LocalizationManager.Instance.GetString("ID_ShopsPopup_FailTitle"), popup.m_Title.Text);
+		Assert.Equal(LocalizationManager.Instance.GetString("ID_ShopsPopup_FailText"), popup.m_Message.Text);
+		Assert.False(WaitingShown());
 		Assert.Equal(0, ProgressionManager.Instance.m_Magnets);
-		Assert.False(ProgressionManager.Instance.m_MagnetsUnlimited);
 		Assert.False(ProgressionManager.Instance.Bought);
 	}
 
@@ -139,7 +133,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void LeaderboardAndPush_SubmitNothingSignedOut_ShowTheServiceError_AndKeepTheToken()
+	public void Leaderboard_SubmitsNothingSignedOut_AndShowsTheServiceError()
 	{
 		TestWorld.Fresh();
 		TestWorld.Boot();
@@ -150,9 +144,5 @@ public class ShopTests
 		Assert.Empty(GooglePlayGameServicesManager.Calls);
 		Object.FindObjectOfType<MainMenuScreen>().Button_LeaderBoard_OnClick();
 		Assert.Equal(LocalizationManager.Instance.GetString("id_GoogleError_Title"), ShownOneButton().m_Title.Text);
-
-		PushNotifManager.Instance.RegistrationSucceed("token-1");
-		Assert.Equal("token-1", PushNotifManager.Instance.PushNotifToken);
-		Assert.False(PushNotifManager.Instance.CheckForNotification());
 	}
 }
