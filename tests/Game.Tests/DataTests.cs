@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -8,7 +9,7 @@ using RenvoTec;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Save files and profiles, the binary serializer, colour helpers, design data.</summary>
+/// <summary>Save files and profiles, the binary serializer, colour helpers and the other BriteLix extensions, design data.</summary>
 public class DataTests
 {
     const ProfileManager.GlobalFiles Global = ProfileManager.GlobalFiles.GlobalFile;
@@ -188,6 +189,31 @@ public class DataTests
         Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), grey);
         ColorExtension.setHsl(ref grey, float.NaN, 0.5f, 0.3f);
         Assert.Equal(new Color(0.3f, 0.3f, 0.3f, 1f), grey);
+    }
+
+    [Fact]
+    public void BriteLixExtensions_PlayReadTablesWrapGlyphsFindColourAndMeasure()
+    {
+        TestWorld.Fresh();
+        Animation anim = new GameObject("Anim").AddComponent<Animation>();
+        anim.AddClip(new AnimationClip { name = "Walk", length = 2f }, "Walk");
+        anim.PlayForcedTime("Walk", 5f);
+        Assert.True(anim.IsPlaying("Walk") && anim["Walk"].time == 2f);
+
+        Hashtable table = new Hashtable { { "list", new ArrayList { "a", "b" } }, { "n", 1 } };
+        Assert.Equal(2, table.GetChildArray("list").Count);
+        Assert.Equal("b", table.GetChildTable("list")["1"]);
+        Assert.Null(table.GetChildTable("n"));
+        Assert.Equal("3 [#FFFFFF]^[#]", "3 ^".FixCoinGlyphColor());
+
+        Transform root = new GameObject("Root").transform, leaf = new GameObject("Leaf").transform;
+        leaf.parent = new GameObject("Mid").transform;
+        leaf.parent.parent = root;
+        leaf.gameObject.AddComponent<MeshRenderer>();
+        Assert.Same(leaf, root.FindChildRecursivly("Leaf"));
+        root.SetMaterialColorRecursivly("_Color", Color.red);
+        Assert.Equal(Color.red, leaf.renderer.material.color);
+        Assert.Equal(75.18f, new GameObject("Eye").AddComponent<Camera>().HorizontalFoV(), 2);   // 60 degrees high on a 4:3 screen
     }
 
     // Writes into the test output's Resources folder and puts back what was there afterwards.

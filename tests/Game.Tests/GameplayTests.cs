@@ -517,4 +517,75 @@ public class GameplayTests
 		Engine.Run(1.5f);
 		Assert.True(done);
 	}
+
+	[Fact]
+	public void PressurePlate_APartOnItOpensItsDoorsAndStaysInItsMiddle()
+	{
+		Build();
+		GameObject doors = new GameObject("Doors");
+		Door red = AddDoor(doors, DoorManager.DoorType.Red), blue = AddDoor(doors, DoorManager.DoorType.Blue);
+		Manager<DoorManager>(m => m.m_DoorParent = doors);
+		PressurePlate plate = Box("Plate", 10f, 0f, true).AddComponent<PressurePlate>();
+		plate.m_TypeToOpen = DoorManager.DoorType.Red;
+		GameObject part = Box("Part", 10.3f, 0.5f, false, true);
+		Io<InteractiveObjectPlayerPart>(part, IOType.PlayerPart);
+
+		Engine.Run(0.1f);
+		Assert.True(red.m_Opened && !blue.m_Opened);
+		Assert.Equal(new Vector3(10f, 0f, 0f), part.transform.position);
+		Assert.True(part.rigidbody.isKinematic && part.collider.isTrigger);
+	}
+
+	[Fact]
+	public void Turkey_BobsTouchPlaysItsTouchAndHitWithFeathersAndBouncesBob()
+	{
+		Level l = Build();
+		PoolManager.Instance.m_Prefabs = new[] { l.Refs.m_FeatherDropFX = Prefab("Feathers") };
+		GameObject go = Box("Turkey", 5f, 0f, true, true);
+		go.AddComponent<KeepBodyStraight>();
+		InteractiveObjectTurkey turkey = Io<InteractiveObjectTurkey>(go, IOType.Turkey, Bounce(IOType.Player, 5f));
+		turkey.m_AnimController = go.AddComponent<CovertonAnimController>();
+		turkey.m_AnimController.m_Animation = go.AddComponent<Animation>();
+		turkey.m_AnimController.m_TouchBob = new AnimationClip { name = "touch" };
+		Io<InteractiveObjectBase>(Box("Comparator", 0f, 0f, true), IOType.PlayerComparator).transform.parent = l.Bob.transform;
+		Engine.Step();
+
+		l.Bob.transform.position = new Vector3(4.5f, 0f, 0f);
+		Engine.Step();
+		Assert.True(go.animation.IsPlaying("touch"));
+		Assert.True(Played(FabricManagerExt.SoundEvent.bob_turky_hit));
+		Assert.NotNull(Pooled(l.Refs.m_FeatherDropFX));
+		Assert.Equal(new Vector3(-5f, 0f, 0f), l.Bob.rigidbody.velocity);
+	}
+
+	[Fact]
+	public void Rewards_BobGrabsABonusAndAClickedUFOGivesItsPowerUp()
+	{
+		Level l = Build();
+		l.Bob.m_AnimController.m_Animation = l.Bob.gameObject.AddComponent<Animation>();
+		l.Bob.m_AnimController.m_Grab = new AnimationClip { name = "grab" };
+		GameObject bonus = Box("Bonus", 0f, 0f, true);
+		bonus.AddComponent<CollectableBonus>();
+		GameObject saucer = Box("UFO", 0f, 10f, false);
+		ClickableUFO ufo = saucer.AddComponent<ClickableUFO>();
+		ufo.m_QtyToGive = 2;
+		ufo.m_Art = new ClickableUFO.Art { m_Animation = saucer.AddComponent<Animation>() };
+		Camera eye = new GameObject("Eye").AddComponent<Camera>();
+		eye.tag = "MainCamera";
+		eye.transform.position = new Vector3(0f, 10f, -10f);
+
+		Engine.Run(0.1f);
+		Assert.True(bonus == null && l.Bob.animation.IsPlaying("grab"));
+
+		int magnets = ProgressionManager.Instance.m_Magnets;
+		Engine.SetMouse(new Vector3(512f, 384f, 0f), true);
+		Engine.Step();
+		Engine.SetMouse(new Vector3(512f, 384f, 0f), false);
+		Engine.Step();
+		Assert.Equal(magnets + 2, ProgressionManager.Instance.m_Magnets);
+		Assert.False(ProgressionManager.Instance.UFOInLevel());
+		Assert.True(Played(FabricManagerExt.SoundEvent.bob_UI_probe03));
+		((UFOPopup)PopupManager.Instance.m_CurrentPopup).ButtonAcceptOnTap();
+		Assert.Equal(1000, AchievementManager.Instance.GetCount(AchievementConfig.ITEM.FIND_UFO));
+	}
 }

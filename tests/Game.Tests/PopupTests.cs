@@ -170,4 +170,19 @@ public class PopupTests
         Assert.False(HelpManager.Instance.ShowTuto(HelpManager.HelpType.Portals, () => calls++));
         Assert.Empty(PopupManager.Instance.m_ListPopup);
     }
+
+    [Fact]
+    public void FreezeTimer_CountsDownOnTheMainMenuAndInTheFreezePopup()
+    {
+        TestWorld.Fresh();
+        Start(true);
+        ApplicationManager.Instance.ReloadTime = 90.5f;
+        FreezeManager.Instance.AddFreeze(10f);
+        Engine.Run(0.04f);   // the countdown starts in LateUpdate, the menu shows it on the next frame
+        Assert.Equal("01:30", Object.FindObjectOfType<MainMenuScreen>().m_FrozenTimer.Text);
+
+        PopupManager.Instance.ShowPopup(ApplicationConfig.POPUP.FreezedPopup);
+        Engine.Run(0.04f);
+        Assert.Equal("00:01:30", (PopupManager.Instance.m_CurrentPopup as FreezedPopup).m_Timer.Text);
+    }
 }

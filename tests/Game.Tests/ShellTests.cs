@@ -145,4 +145,22 @@ public class ShellTests
 		Assert.Equal("MissionsScreen", loader.GetPrefab("missions").name);
 		Assert.Null(loader.GetPrefab("NoSuchScreen"));
 	}
+
+	[Fact]
+	public void OptionsAgeButton_AsksTheAgeAgain_AndSavesTheAnswer()
+	{
+		string dir = TestWorld.Fresh();
+		TestWorld.Boot();
+		((AgeGatePopup)PopupManager.Instance.m_CurrentPopup).ButtonOver13OnTap();
+		Tap(Screen<MainMenuScreen>().Button_Options_OnClick);
+
+		Screen<OptionScreen>().OnClick_Age();
+		((AgeGatePopup)PopupManager.Instance.m_CurrentPopup).ButtonUnder13OnTap();
+		Engine.Reset();
+		Engine.SetDataPath(dir);
+		TestWorld.Boot();
+
+		Assert.True(ProgressionManager.Instance.AgeAsked);
+		Assert.False(ProgressionManager.Instance.Over13);
+	}
 }

@@ -145,4 +145,15 @@ public class ShopTests
 		Object.FindObjectOfType<MainMenuScreen>().Button_LeaderBoard_OnClick();
 		Assert.Equal(LocalizationManager.Instance.GetString("id_GoogleError_Title"), ShownOneButton().m_Title.Text);
 	}
+
+	[Fact]
+	public void AchievementsButton_SignedOut_ShowsTheServiceError()
+	{
+		TestWorld.Fresh();
+		TestWorld.Boot();
+
+		Object.FindObjectOfType<MainMenuScreen>().Button_GPGSAchievement_OnClick();
+		Assert.Equal(LocalizationManager.Instance.GetString("id_GoogleError_Title"), ShownOneButton().m_Title.Text);
+		Assert.Empty(GooglePlayGameServicesManager.Calls);
+	}
 }
