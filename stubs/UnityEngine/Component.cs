@@ -66,7 +66,6 @@ namespace UnityEngine
 			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
 		public void StopCoroutine(string methodName) { Engine.s_Coroutines.RemoveAll(c => c.owner == (object)this && c.method == methodName); }
-		public void StopAllCoroutines() { Engine.s_Coroutines.RemoveAll(c => c.owner == (object)this); }
 	}
 
 	public class YieldInstruction { }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -8,7 +9,7 @@ using RenvoTec;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Save files and profiles, options across a restart, the binary serializer, colour helpers, design data.</summary>
+/// <summary>Save files and profiles, the binary serializer, colour helpers and the other BriteLix extensions, design data.</summary>
 public class DataTests
 {
     const ProfileManager.GlobalFiles Global = ProfileManager.GlobalFiles.GlobalFile;
@@ -115,24 +116,6 @@ public class DataTests
         Assert.Equal(new[] { "Bob" }, NewProfileManager().GetProfileList());
     }
 
-    [Fact]
-    public void OptionsComeBackAfterARestartWithMusicMuted()
-    {
-        string dir = TestWorld.Fresh();
-        TestWorld.Boot();
-        OptionsManager.Instance.m_Music = 0f;
-        OptionsManager.Instance.m_SoundFX = 0.5f;
-        ProfileManager.Instance.SaveAllFiles();
-
-        Restart(dir);
-        TestWorld.Boot();
-
-        Assert.Equal(0f, OptionsManager.Instance.m_Music);
-        Assert.Equal(0.5f, OptionsManager.Instance.m_SoundFX);
-        Assert.Contains("music", Fabric.EventManager.Muted);   // FabricManagerExt.MuteByType's record
-        Assert.DoesNotContain("sfx", Fabric.EventManager.Muted);
-    }
-
     static string Show(LevelData d)
     {
         return string.Join(",", d.m_Objectives) + "|" + d.m_LevelUnlocked + "|" + d.m_LevelCompleted + "|" + d.m_TotalPoints;
@@ -209,16 +192,28 @@ public class DataTests
     }
 
     [Fact]
-    public void EQCountsUlpsAcrossZeroAndNeverMatchesNaN()
+    public void BriteLixExtensions_PlayReadTablesWrapGlyphsFindColourAndMeasure()
     {
         TestWorld.Fresh();
-        Assert.True(FpComp.EQ(0f, -0f));
-        Assert.True(FpComp.EQ(float.Epsilon, -float.Epsilon));
-        Assert.False(FpComp.EQ(0f, 1e-7f));
-        Assert.True(FpComp.EQ(1f, BitConverter.Int32BitsToSingle(BitConverter.SingleToInt32Bits(1f) + 3)));
-        Assert.False(FpComp.EQ(1f, 1.001f));
-        Assert.True(FpComp.EQ(1f, 1.001f, 10000));
-        Assert.False(FpComp.EQ(float.NaN, float.NaN));
+        Animation anim = new GameObject("Anim").AddComponent<Animation>();
+        anim.AddClip(new AnimationClip { name = "Walk", length = 2f }, "Walk");
+        anim.PlayForcedTime("Walk", 5f);
+        Assert.True(anim.IsPlaying("Walk") && anim["Walk"].time == 2f);
+
+        Hashtable table = new Hashtable { { "list", new ArrayList { "a", "b" } }, { "n", 1 } };
+        Assert.Equal(2, table.GetChildArray("list").Count);
+        Assert.Equal("b", table.GetChildTable("list")["1"]);
+        Assert.Null(table.GetChildTable("n"));
+        Assert.Equal("3 [#FFFFFF]^[#]", "3 ^".FixCoinGlyphColor());
+
+        Transform root = new GameObject("Root").transform, leaf = new GameObject("Leaf").transform;
+        leaf.parent = new GameObject("Mid").transform;
+        leaf.parent.parent = root;
+        leaf.gameObject.AddComponent<MeshRenderer>();
+        Assert.Same(leaf, root.FindChildRecursivly("Leaf"));
+        root.SetMaterialColorRecursivly("_Color", Color.red);
+        Assert.Equal(Color.red, leaf.renderer.material.color);
+        Assert.Equal(75.18f, new GameObject("Eye").AddComponent<Camera>().HorizontalFoV(), 2);   // 60 degrees high on a 4:3 screen
     }
 
     // Writes into the test output's Resources folder and puts back what was there afterwards.

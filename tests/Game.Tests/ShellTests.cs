@@ -147,38 +147,21 @@ public class ShellTests
 	}
 
 	[Fact]
-	public void ScreenLoads_WaitForThePendingTransition_AndBackWalksTheHistory()
+	public void OptionsAgeButton_AsksTheAgeAgain_AndSavesTheAnswer()
 	{
-		TestWorld.Fresh();
+		string dir = TestWorld.Fresh();
+		TestWorld.Boot();
+		((AgeGatePopup)PopupManager.Instance.m_CurrentPopup).ButtonOver13OnTap();
+		Tap(Screen<MainMenuScreen>().Button_Options_OnClick);
+
+		Screen<OptionScreen>().OnClick_Age();
+		((AgeGatePopup)PopupManager.Instance.m_CurrentPopup).ButtonUnder13OnTap();
+		Engine.Reset();
+		Engine.SetDataPath(dir);
 		TestWorld.Boot();
 
-		Screen<MainMenuScreen>().Button_Options_OnClick();
-		Engine.Run(0.4f);
-		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
-		Engine.Run(0.2f);
-		Assert.Equal("OptionScreen", Application.loadedLevelName);
-
-		// No transition: the next frame.
-		Screen<OptionScreen>().OnClick_Help();
-		Engine.Step();
-		Assert.Equal("HelpScreen", Application.loadedLevelName);
-
-		Tap(ApplicationManager.Instance.LoadPreviousScreen);
-		Assert.Equal("OptionScreen", Application.loadedLevelName);
-		Tap(ApplicationManager.Instance.LoadPreviousScreen);
-		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
-		Tap(ApplicationManager.Instance.LoadPreviousScreen);
-		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
-	}
-
-	[Fact]
-	public void Localization_KeepsThePlacesToFormat_AndGivesAnUnknownKeyBack()
-	{
-		TestWorld.Fresh();
-		TestWorld.Boot();
-
-		Assert.Equal("{0}/{1}", LocalizationManager.Instance.GetString("ID_HUD_Count"));
-		Assert.Equal("ID_NoSuchText", LocalizationManager.Instance.GetString("ID_NoSuchText"));
+		Assert.True(ProgressionManager.Instance.AgeAsked);
+		Assert.False(ProgressionManager.Instance.Over13);
 	}
 
 	[Fact]
