@@ -521,8 +521,8 @@ public class GameplayTests
 	[Fact]
 	public void Exit_ShutDoesNothingOpenEndsSavesSubmitsOnceAndShowsTheMissions()
 	{
-		string dir = Application.persistentDataPath;
 		Level l = Build();
+		string dir = Application.persistentDataPath;
 		l.Exit.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		GooglePlayGameServicesManager.TestSignIn();
 		Engine.Run(0.5f);
@@ -532,12 +532,15 @@ public class GameplayTests
 		Engine.Step();
 		Assert.True(l.Bob.rigidbody.isKinematic);
 		Assert.Equal(AnimType.CELEBRATION, l.Bob.m_CutsceneController.CurrentAnim);
+		Engine.Run(1f);
+		Assert.Equal(2, GooglePlayGameServicesManager.Calls.Count(c => c.StartsWith("SubmitLeaderboardScore")));
+		Assert.Equal("MissionsScreen", Application.loadedLevelName);
+
+		Engine.Reset();   // a restart finds the level completed
+		Engine.SetDataPath(dir);
+		TestWorld.Boot();
 		Assert.True(ProgressionManager.Instance.GetLevelData(1, 1).m_LevelCompleted);
 		Assert.True(ProgressionManager.Instance.WorldPlayed(1));
-		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dir, "User", "Guess", "ProgressLevelUser.svg")));
-		Assert.Equal(2, GooglePlayGameServicesManager.Calls.Count(c => c.StartsWith("SubmitLeaderboardScore")));
-		Engine.Run(1f);
-		Assert.Equal("MissionsScreen", Application.loadedLevelName);
 	}
 
 	[Fact]
