@@ -242,6 +242,29 @@ public class ProgressTests
     }
 
     [Fact]
+    public void APlayedWorldOpensItsLevels_WhereOnlyAnUnlockedOnePlays_AndBackReturns()
+    {
+        TestWorld.Fresh();
+        TestWorld.Boot();
+        P.CurrentWorldPlayed();
+        Panel(OpenMissions(), 0).Button_Mission_OnClick();
+        RunUntil("LevelScreen");
+        Engine.Step();
+        LevelScreen levels = Object.FindObjectOfType<LevelScreen>();
+        Assert.Equal(Loc("ID_MissionName_1"), levels.m_Title.Text);
+        levels.Button_Level2_OnClick();
+        Engine.Run(0.5f);
+        Assert.Equal("LevelScreen", Application.loadedLevelName);
+        Engine.PressKey(KeyCode.Escape);
+        RunUntil("MissionsScreen");
+        Engine.Run(0.3f);
+        Panel(MissionsScreen.Instance, 0).Button_Mission_OnClick();
+        RunUntil("LevelScreen");
+        Object.FindObjectOfType<LevelScreen>().Button_Level1_OnClick();
+        RunUntil("Level_1_1");
+    }
+
+    [Fact]
     public void APanelTapOpensItsWorldOnlyWhenUnlockedAndAllowed()
     {
         TestWorld.Fresh();
