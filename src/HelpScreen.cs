@@ -4,22 +4,9 @@ using System.Collections.Generic;
 /// Help screen: shows the help topics of HelpManager's data one after another; the popup's button
 /// moves to the next.
 /// </summary>
-public class HelpScreen : UIScreen
+public class HelpScreen : BackScreen
 {
 	private int m_Topic = 0;
-
-	protected override void OnDestroy()
-	{
-		m_AndroidCallback -= BackOnClick;
-		base.OnDestroy();
-	}
-
-	protected override void Awake()
-	{
-		base.Awake();
-
-		m_AndroidCallback += BackOnClick;
-	}
 
 	protected override void Start()
 	{
@@ -40,7 +27,7 @@ public class HelpScreen : UIScreen
 
 	#region // UI Control
 
-	public void Button_Back_OnClick()
+	public override void Button_Back_OnClick()
 	{
 		// The open topic leaves with the screen, without moving to the next.
 		BasePopup popup = PopupManager.Instance.FindPopup(ApplicationConfig.POPUP.HelpPopup);
@@ -48,13 +35,7 @@ public class HelpScreen : UIScreen
 		{
 			PopupManager.Instance.HidePopup(popup);
 		}
-		ApplicationManager.Instance.LoadPreviousScreen();
-		PlayButtonSfx();
-	}
-
-	public void BackOnClick()
-	{
-		Button_Back_OnClick();
+		base.Button_Back_OnClick();
 	}
 
 	#endregion

@@ -2,22 +2,9 @@
 /// Level screen: the current world's levels, level 1 being its intro cutscene; a tap on an
 /// unlocked level plays it.
 /// </summary>
-public class LevelScreen : UIScreen
+public class LevelScreen : BackScreen
 {
 	public SpriteText m_Title = null;
-
-	protected override void OnDestroy()
-	{
-		m_AndroidCallback -= BackOnClick;
-		base.OnDestroy();
-	}
-
-	protected override void Awake()
-	{
-		base.Awake();
-
-		m_AndroidCallback += BackOnClick;
-	}
 
 	protected override void Start()
 	{
@@ -66,17 +53,6 @@ public class LevelScreen : UIScreen
 	public void Button_Level6_OnClick()
 	{
 		PlayLevel(6);
-	}
-
-	public void Button_Back_OnClick()
-	{
-		ApplicationManager.Instance.LoadPreviousScreen();
-		PlayButtonSfx();
-	}
-
-	public void BackOnClick()
-	{
-		Button_Back_OnClick();
 	}
 
 	#endregion

@@ -2,7 +2,7 @@
 /// Shop screen: one button per pack, each label showing the pack's price from the billing plug-in
 /// (empty while the shop is unavailable).
 /// </summary>
-public class ShopScreen : UIScreen
+public class ShopScreen : BackScreen
 {
 	public SpriteText m_PriceMagnets = null;
 	public SpriteText m_PriceMasterKeys = null;
@@ -12,19 +12,6 @@ public class ShopScreen : UIScreen
 	public SpriteText m_PriceUnlimitedMasterKeys = null;
 	public SpriteText m_PriceUnlimitedUnfreezes = null;
 	public SpriteText m_PriceBundleUnlimited = null;
-
-	protected override void OnDestroy()
-	{
-		m_AndroidCallback -= BackOnClick;
-		base.OnDestroy();
-	}
-
-	protected override void Awake()
-	{
-		base.Awake();
-
-		m_AndroidCallback += BackOnClick;
-	}
 
 	protected override void Start()
 	{
@@ -81,17 +68,6 @@ public class ShopScreen : UIScreen
 	public void Button_BundleUnlimited_OnClick()
 	{
 		ShopManager.Instance.PurchaseBundleUnlimited();
-	}
-
-	public void Button_Back_OnClick()
-	{
-		ApplicationManager.Instance.LoadPreviousScreen();
-		PlayButtonSfx();
-	}
-
-	public void BackOnClick()
-	{
-		Button_Back_OnClick();
 	}
 
 	#endregion
