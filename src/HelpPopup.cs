@@ -4,16 +4,12 @@ using UnityEngine;
 /// Help page (SetInfoHelpPopup): title, two texts and two images from Resources/Help. Texts are
 /// localization keys when s_Localized is set. The button closes the popup, then calls s_Callback1.
 /// </summary>
-public class HelpPopup : BasePopup
+public class HelpPopup : OneButtonPopup
 {
-    public SpriteText m_Title = null;
-    public SpriteText m_Message = null;
     public SpriteText m_Message2 = null;
-    public SpriteText m_TextButton1 = null;
     public PackedSprite m_Image = null;
     public PackedSprite m_Image2 = null;
 
-    private Callback m_Callback1 = null;
     private bool m_Localized = false;
 
     public override void SetInfoPopup(PopupManager.SetInfoPopup i_Info)
@@ -21,21 +17,10 @@ public class HelpPopup : BasePopup
         PopupManager.SetInfoHelpPopup info = i_Info as PopupManager.SetInfoHelpPopup;
 
         m_Localized = info.s_Localized;
-        m_Title.Text = GetText(info.s_Title);
-        m_Message.Text = GetText(info.s_Message);
+        SetInfo(GetText(info.s_Title), GetText(info.s_Message), GetText(info.s_TextBtn1), info.s_Callback1);
         m_Message2.Text = GetText(info.s_Message2);
-        if (!string.IsNullOrEmpty(info.s_TextBtn1))
-        {
-            m_TextButton1.Text = GetText(info.s_TextBtn1);
-        }
         SetImage(m_Image, info.s_Image);
         SetImage(m_Image2, info.s_Image2);
-        m_Callback1 = info.s_Callback1;
-    }
-
-    public void Button1OnTap()
-    {
-        Close(m_Callback1);
     }
 
     private string GetText(string i_Text)
