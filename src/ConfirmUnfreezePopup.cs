@@ -23,10 +23,8 @@ public class ConfirmUnfreezePopup : BasePopup
     // The handler of its button: spends an unfreeze when one is held and thaws the player.
     public void UnfreezeOnClick()
     {
-        ProgressionManager lProgression = ProgressionManager.Instance;
-        if (lProgression.m_UnfreezesUnlimited || lProgression.m_Unfreezes > 0)
+        if (ProgressionManager.Instance.UseUnfreeze())
         {
-            lProgression.UseUnfreeze();
             FreezeManager.Instance.RemoveAllFreeze();
         }
         ClosePopup();

@@ -98,10 +98,8 @@ public class LevelManager : MonoBehaviour
 		lPlayer.StartLevel();
 		CameraController.Instance.StartInitialZoomOut();
 
-		ProgressionManager lProgression = ProgressionManager.Instance;
-		if (lProgression.m_MagnetsUnlimited || lProgression.m_Magnets > 0)
+		if (ProgressionManager.Instance.UseMagnet())
 		{
-			lProgression.UseMagnet();
 			lPlayer.ActivateMagnet();
 		}
 	}

@@ -378,26 +378,34 @@ public class ProgressionManager : BaseManager
 
 	public void UseMasterKey()
 	{
-		if (!m_MasterKeysUnlimited && m_MasterKeys > 0)
-		{
-			m_MasterKeys--;
-		}
+		Use(ref m_MasterKeys, m_MasterKeysUnlimited);
 	}
 
-	public void UseMagnet()
+	public bool UseMagnet()
 	{
-		if (!m_MagnetsUnlimited && m_Magnets > 0)
-		{
-			m_Magnets--;
-		}
+		return Use(ref m_Magnets, m_MagnetsUnlimited);
 	}
 
-	public void UseUnfreeze()
+	public bool UseUnfreeze()
 	{
-		if (!m_UnfreezesUnlimited && m_Unfreezes > 0)
+		return Use(ref m_Unfreezes, m_UnfreezesUnlimited);
+	}
+
+	/// <summary>
+	/// Spends one of the stock unless it is unlimited; false when none is held.
+	/// </summary>
+	private bool Use(ref int io_Stock, bool i_Unlimited)
+	{
+		if (i_Unlimited)
 		{
-			m_Unfreezes--;
+			return true;
 		}
+		if (io_Stock > 0)
+		{
+			io_Stock--;
+			return true;
+		}
+		return false;
 	}
 
 	#endregion
