@@ -52,18 +52,19 @@ public static class Program
 		Console.WriteLine("game services: " + string.Join(", ", GooglePlayGameServicesManager.Calls));
 	}
 
-	// The public handlers of the top popup first, then of the current screen and the active objects under it, as a
-	// wired button would: never a manager's method, so no start passes the purchase check.
+	// The public handlers of the top popup alone while a popup is up (PopupManager leaves only its collision camera),
+	// else of the current screen and the active objects under it, as a wired button would: never a manager's method,
+	// so no start passes the purchase check.
 	public static void Tap(string handler)
 	{
 		List<MonoBehaviour> targets = new List<MonoBehaviour>();
 		BasePopup popup = TopPopup();
+		UIScreen screen = Object.FindObjectOfType(typeof(UIScreen)) as UIScreen;
 		if (popup != null)
 		{
 			targets.Add(popup);
 		}
-		UIScreen screen = Object.FindObjectOfType(typeof(UIScreen)) as UIScreen;
-		if (screen != null)
+		else if (screen != null)
 		{
 			targets.AddRange(screen.GetComponentsInChildren<MonoBehaviour>());
 		}

@@ -186,6 +186,10 @@ public class ShellTests
 	{
 		string dir = TestWorld.Fresh();
 		TestWorld.Boot();
+		Program.Tap("Button_Play_OnClick");
+		Engine.Run(1f);
+		Assert.Equal("MainMenuScreen", Application.loadedLevelName);
+		Assert.Equal("AgeGatePopup", PopupManager.Instance.m_ListPopup[0].name);
 		Program.Tap("AskAgeEnded");
 		Program.Tap("MagnetsUnlimited");
 		Program.Tap("SaveLevel");

@@ -167,6 +167,8 @@ public class ShopTests
 	public void ShopScreenAndBundlePopup_ShowPrices_BuyUnpaidFailsGrantingNothing_AndGoBack()
 	{
 		BootOnline(new List<GooglePurchase>(), "magnet");
+		ProgressionManager.Instance.GeneralIntro = false;   // the intro seen: only the age question is up
+		Tap("ButtonOver13OnTap");
 		Tap("Button_Shop_OnClick");
 		Assert.Equal("1", Object.FindObjectOfType<ShopScreen>().m_PriceMagnets.Text);
 		Tap("Button_UnlimitedMagnets_OnClick");
