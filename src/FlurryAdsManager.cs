@@ -48,13 +48,13 @@ public class FlurryAdsManager : MonoBehaviour
     {
         s_Instance = this;
 
-        if (Application.internetReachability != NetworkReachability.NotReachable)
+        // The activity is fetched even offline: each ad call checks the connection when it is made.
+#if UNITY_ANDROID
+        using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.adrenaline.bob.TemplateActivity"))
         {
-            using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.adrenaline.bob.TemplateActivity"))
-            {
-                TemplateConnect = UnityPlayer.CallStatic<AndroidJavaObject>("GetInstance");
-            }
+            TemplateConnect = UnityPlayer.CallStatic<AndroidJavaObject>("GetInstance");
         }
+#endif
     }
 
     // Interstitial management
@@ -106,9 +106,6 @@ public class FlurryAdsManager : MonoBehaviour
     }
     public void HideAds()
     {
-        if (!m_OverrideNoAds && !ProgressionManager.Instance.Over13 || Application.internetReachability == NetworkReachability.NotReachable)
-            return;
-
 #if UNITY_ANDROID
         TemplateConnect.Call<bool>("HideFlurryAds");
 #elif UNITY_IPHONE

@@ -332,8 +332,8 @@ public class HelpManager : MonoBehaviour
     }
     public void LoadGame(BinaryReader ao_InputSteam)
     {
-        // Replaces the whole dictionary with the saved one. Every HelpType key must have been
-        // saved, or ShowTuto throws on the missing key.
+        // Replaces the whole dictionary with the saved one. A HelpType key that was not saved
+        // counts as not reached in ShowTuto.
         m_TutorialReached = new Dictionary<int, bool>();
         RenvoTec.DravatroSerializer<Dictionary<int, bool>, int, bool>.Read(ao_InputSteam, ref m_TutorialReached);
     }
@@ -341,7 +341,8 @@ public class HelpManager : MonoBehaviour
     public bool ShowTuto(HelpType i_TutoName, Callback i_TutoEnd)
     {
         // if we already show this tuto we don't show it
-        if (m_TutorialReached[(int)i_TutoName])
+        bool reached;
+        if (m_TutorialReached.TryGetValue((int)i_TutoName, out reached) && reached)
         {
             return false;
         }

@@ -97,9 +97,9 @@ public class LeaderboardManager : MonoBehaviour {
 	/// </summary>
 	public void SubmitScore(int _score, int _Mission, int _level)
 	{
-		// Only missions up to 4 get past here, so the mission 5 ids are never submitted. A mission
-		// of 0 or less, or a level outside 1 to 5, throws IndexOutOfRangeException below.
-		if(_Mission > 4) { return; }
+		// Only missions up to 5 have leaderboards. A mission of 0 or less, or a level outside 1 to
+		// 5, throws IndexOutOfRangeException below.
+		if(_Mission > 5) { return; }
 		
 		//////////////////////////////////////////////////
 		//Submit Level Leaderboard

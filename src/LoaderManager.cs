@@ -27,7 +27,8 @@ internal class LoaderManager : MonoBehaviour
 
     void OnDestroy()
     {
-        m_Instance = null;
+        if (m_Instance == this)
+            m_Instance = null;
     }
 
     void Awake()
@@ -107,7 +108,7 @@ internal class LoaderManager : MonoBehaviour
 
     public void AddResources(string i_Category, string i_PrefabName, Type i_Type)
     {
-        AddResources(i_PrefabName, i_Category, i_PrefabName, typeof(GameObject));
+        AddResources(i_PrefabName, i_Category, i_PrefabName, i_Type);
     }
 
     public void AddResources(string i_KeyValue, string i_Category, string i_PrefabName)

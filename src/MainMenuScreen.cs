@@ -225,10 +225,12 @@ public class MainMenuScreen : UIScreen
 			m_FrozenTimer.Text = FreezeManager.Instance.GetTimeRemaining(true);
 		}
 
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.RightShift))
         {
             ProgressionManager.Instance.CheatUnlockMission(1);
         }
+#endif
 
 	}// Update()
 
@@ -245,8 +247,8 @@ public class MainMenuScreen : UIScreen
 
 		if (ApplicationManager.Instance.IsPopupForceQuit() == true)
 		{
-			Application.Quit();
 			Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.app");
+			Application.Quit();
 		}
 	}
 

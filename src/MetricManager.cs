@@ -17,6 +17,10 @@ public class MetricManager : MonoBehaviour
         {
             m_Instance = this;
         }
+        else
+        {
+            Destroy(gameObject);
+        }
 
 
         m_MetricList = new ArrayList();
@@ -37,7 +41,8 @@ public class MetricManager : MonoBehaviour
 
     void OnDestroy()
     {
-        m_Instance = null;
+        if (m_Instance == this)
+            m_Instance = null;
     }
 
     // Update is called once per frame
@@ -340,6 +345,7 @@ public class MetricManager : MonoBehaviour
       for( int i = 0; i < m_ActivatedMetricFlagList.Length; ++i )
       {
          m_ActivatedMetricFlagList[ i ] = false;
+         m_OneTimeMetricFlagList[ i ] = false;
       }
    }
 

@@ -17,7 +17,8 @@ public class OptionsManager : BaseManager
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        m_Instance = null;
+        if (m_Instance == this)
+            m_Instance = null;
     }
 
     /// <summary>

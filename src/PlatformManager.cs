@@ -18,7 +18,8 @@ public class PlatformManager : MonoBehaviour
 
     public void OnDestroy()
     {
-        mInstance = null;
+        if (mInstance == this)
+            mInstance = null;
     }
 
     // Use this for initialization

@@ -70,7 +70,8 @@ public class PopupManager : MonoBehaviour
         m_ListInfoAddPopup = null;
         m_ListHidePopup = null;
 
-        s_Instance = null;
+        if (s_Instance == this)
+            s_Instance = null;
     }
 
     void Awake()

@@ -90,7 +90,8 @@ public class ProfileManager : BaseManager {
 
 	protected override void OnDestroy() {
 		base.OnDestroy();
-		m_Instance = null;
+		if(m_Instance == this)
+			m_Instance = null;
 	}
 	
 	/// <summary>
@@ -660,18 +661,20 @@ public class ProfileManager : BaseManager {
 			return;
 		}
 		MemoryStream stream2 = new MemoryStream();
-		DataTransform.Decrypt(fs, stream2);
-
 		// The blobs of the other managers are kept exactly as read. Only manId's entry is replaced
 		// or added.
 		Dictionary<string, byte[]> l_Datas = new Dictionary<string, byte[]>();
-		using (BinaryReader br = new BinaryReader(stream2))
+		try {
+			DataTransform.Decrypt(fs, stream2);
+			using (BinaryReader br = new BinaryReader(stream2))
+			{
+				DravatroSerializer<Dictionary<string, byte[]>, string, byte[]>.Read(br, ref l_Datas);
+			}
+		} finally
 		{
-			DravatroSerializer<Dictionary<string, byte[]>, string, byte[]>.Read(br, ref l_Datas);
+			fs.Close();
+			stream2.Close();
 		}
-
-		fs.Close();
-		stream2.Close();
 
 		string str = Path.GetFileNameWithoutExtension(i_path);
 		List<RegisteredGameData> li = m_GameDataCallbackList[str];
@@ -750,13 +753,18 @@ public class ProfileManager : BaseManager {
 				return;
 			}
 			MemoryStream stream2 = new MemoryStream();
-			DataTransform.Decrypt(fs, stream2);
-			
 			//Deserialisation
 			l_Datas = new Dictionary<string, byte[]>();
-			using (BinaryReader br = new BinaryReader(stream2))
+			try {
+				DataTransform.Decrypt(fs, stream2);
+				using (BinaryReader br = new BinaryReader(stream2))
+				{
+					DravatroSerializer<Dictionary<string, byte[]>, string, byte[]>.Read(br, ref l_Datas);
+				}
+			} finally
 			{
-				DravatroSerializer<Dictionary<string, byte[]>, string, byte[]>.Read(br, ref l_Datas);
+				fs.Close();
+				stream2.Close();
 			}
 
 			using (MemoryStream stream = new MemoryStream())
@@ -770,9 +778,6 @@ public class ProfileManager : BaseManager {
 				else
 					l_Datas.Add(id, stream.ToArray());
 			}
-
-			fs.Close();
-			stream2.Close();
 		}else{
 			l_Datas = new Dictionary<string, byte[]>();
 			using (MemoryStream stream = new MemoryStream())
@@ -832,8 +837,8 @@ public class ProfileManager : BaseManager {
 		if (fs != null)
 		{
 			MemoryStream stream = new MemoryStream();
-			// Any failure while decrypting or reading is swallowed. Steps that already ran keep
-			// their loaded values, and the remaining steps are neither loaded nor reset.
+			// A failure while decrypting or reading resets every registered step to its defaults,
+			// as a missing file does.
 			try{
 				DataTransform.Decrypt(fs, stream);
 				Dictionary<string, byte[]> l_Datas = new Dictionary<string, byte[]>();
@@ -865,6 +870,13 @@ public class ProfileManager : BaseManager {
 				}
 			}
 			catch{
+				List<RegisteredGameData> li = m_GameDataCallbackList[str];
+				for(int i = li.Count, j = 0; j < i; ++j)
+				{
+					if(li[j].m_resetFunction != null){
+						li[j].m_resetFunction();
+					}
+				}
 			}
 			finally{
 				stream.Close();
@@ -889,12 +901,17 @@ public class ProfileManager : BaseManager {
 		if (fs != null)
 		{
 			MemoryStream stream2 = new MemoryStream();
-			DataTransform.Decrypt(fs, stream2);
-			
 			Dictionary<string, byte[]> l_Datas = new Dictionary<string, byte[]>();
-			using (BinaryReader br = new BinaryReader(stream2))
+			try {
+				DataTransform.Decrypt(fs, stream2);
+				using (BinaryReader br = new BinaryReader(stream2))
+				{
+					DravatroSerializer<Dictionary<string, byte[]>, string, byte[]>.Read(br, ref l_Datas);
+				}
+			} finally
 			{
-				DravatroSerializer<Dictionary<string, byte[]>, string, byte[]>.Read(br, ref l_Datas);
+				stream2.Close();
+				fs.Close();
 			}
 
 			string str = Path.GetFileNameWithoutExtension(i_path);
@@ -919,9 +936,6 @@ public class ProfileManager : BaseManager {
 					break;
 				}
 			}
-
-			stream2.Close();
-			fs.Close();
 		}
 	}
 	
@@ -943,12 +957,17 @@ public class ProfileManager : BaseManager {
 		if (fs != null)
 		{
 			MemoryStream stream2 = new MemoryStream();
-			DataTransform.Decrypt(fs, stream2);
-
 			Dictionary<string, byte[]> l_Datas = new Dictionary<string, byte[]>();
-			using (BinaryReader br = new BinaryReader(stream2))
+			try {
+				DataTransform.Decrypt(fs, stream2);
+				using (BinaryReader br = new BinaryReader(stream2))
+				{
+					DravatroSerializer<Dictionary<string, byte[]>, string, byte[]>.Read(br, ref l_Datas);
+				}
+			} finally
 			{
-				DravatroSerializer<Dictionary<string, byte[]>, string, byte[]>.Read(br, ref l_Datas);
+				stream2.Close();
+				fs.Close();
 			}
 			
 			// If the id is absent, callLoad is never called and the caller's values stay as they
@@ -964,9 +983,6 @@ public class ProfileManager : BaseManager {
 				}
 				
 			}
-
-			stream2.Close();
-			fs.Close();
 		}
 	}
 }

@@ -44,7 +44,7 @@ public class PushNotifManager : MonoBehaviour
     #region MONOBEHAVIOUR CALLBACK
     void Awake()
     {
-        // The first instance stays in the static. Any instance's OnDestroy sets it back to null.
+        // The first instance stays in the static until its own OnDestroy sets it back to null.
         if (m_Instance == null)
             m_Instance = this;
 
@@ -54,7 +54,8 @@ public class PushNotifManager : MonoBehaviour
 
     void OnDestroy()
     {
-        m_Instance = null;
+        if (m_Instance == this)
+            m_Instance = null;
     }
 
     void Start()

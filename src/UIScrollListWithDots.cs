@@ -30,10 +30,14 @@ public class UIScrollListWithDots : UIScrollList
 			{
 				if(ScrollPosition >= 1)
 				{
+					for(int cpt = 0; cpt < m_Dots.Count-1; cpt++)
+						m_Dots[cpt].PlayAnim(0);
 					m_Dots[m_Dots.Count-1].PlayAnim(1);
 				}
 				else if(ScrollPosition < 0)
 				{
+					for(int cpt = 1; cpt < m_Dots.Count; cpt++)
+						m_Dots[cpt].PlayAnim(0);
 					m_Dots[0].PlayAnim(1);
 				}
 				else

@@ -172,17 +172,19 @@ public class PopupTests
     }
 
     [Fact]
-    public void Help_ATopicShownOnceStaysShownAfterARestart()
+    public void Help_ATopicShownOnceStaysShownAfterARestart_AndOneTheSaveLacksIsShown()
     {
         string dir = TestWorld.Fresh();
         TestWorld.Boot();
         Assert.True(HelpManager.Instance.ShowTuto(HelpManager.HelpType.Zoom, null));
+        HelpManager.Instance.m_TutorialReached.Remove((int)HelpManager.HelpType.MasterKey);   // as saved before that type came
         Engine.SendApplicationQuit();
 
         Engine.Reset();
         Engine.SetDataPath(dir);
         TestWorld.Boot();
         Assert.False(HelpManager.Instance.ShowTuto(HelpManager.HelpType.Zoom, null));
+        Assert.True(HelpManager.Instance.ShowTuto(HelpManager.HelpType.MasterKey, null));
     }
 
     [Fact]

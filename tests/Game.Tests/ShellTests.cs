@@ -121,6 +121,21 @@ public class ShellTests
 	}
 
 	[Fact]
+	public void Managers_ADuplicateDestroyedLeavesTheFirstAsInstance()
+	{
+		TestWorld.Fresh();
+		TestWorld.Boot();
+		OptionsManager options = OptionsManager.Instance;
+		PopupManager popups = PopupManager.Instance;
+
+		Object.Destroy(Object.Instantiate(options.gameObject));
+		Object.Instantiate(popups.gameObject);   // destroys itself in Awake
+		Engine.Step();
+		Assert.Same(options, OptionsManager.Instance);
+		Assert.Same(popups, PopupManager.Instance);
+	}
+
+	[Fact]
 	public void Loader_LoadsOneResourcePerFrame_AndGivesThePrefabsBack()
 	{
 		TestWorld.Fresh();
@@ -131,12 +146,13 @@ public class ShellTests
 		loader.AddResources("Screens", "OptionScreen");
 		loader.AddResources("missions", "Screens", "MissionsScreen");
 		loader.AddResources("Screens", "NoSuchScreen");
+		loader.AddResources("Textures", "Logo", typeof(Texture2D));
 		bool ended = false;
 		loader.Launch(() => ended = true);
 
-		for (int i = 1; i <= 4; i++)
+		for (int i = 1; i <= 5; i++)
 		{
-			Assert.Equal(i / 4f, loader.GetProgression());
+			Assert.Equal(i / 5f, loader.GetProgression());
 			Engine.Step();
 		}
 		Assert.True(ended);
@@ -144,6 +160,7 @@ public class ShellTests
 		Assert.Equal("OptionScreen", loader.GetPrefab("OptionScreen").name);
 		Assert.Equal("MissionsScreen", loader.GetPrefab("missions").name);
 		Assert.Null(loader.GetPrefab("NoSuchScreen"));
+		Assert.IsType<Texture2D>(loader.GetPrefab("Logo"));
 	}
 
 	[Fact]

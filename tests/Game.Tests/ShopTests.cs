@@ -92,7 +92,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Ads_MainMenuInterstitialOnItsVisit_AndNoneForUnder13OrOffline()
+	public void Ads_MainMenuInterstitialOnItsVisit_NoneForUnder13OrOffline_AndOnceOnlineAfterAnOfflineStart()
 	{
 		BootOnline(new List<GooglePurchase>(), "magnet");
 		ProgressionManager.Instance.AgeAsked = true;
@@ -109,11 +109,19 @@ public class ShopTests
 		ProgressionManager.Instance.Over13 = false;
 		FlurryAdsManager.Instance.ShowInterstitial(false);
 		FlurryAdsManager.Instance.ShowAds();
-		FlurryAdsManager.Instance.HideAds();
 		ProgressionManager.Instance.Over13 = true;
 		Engine.SetInternetReachability(NetworkReachability.NotReachable);
 		FlurryAdsManager.Instance.ShowAds();
 		Assert.Empty(AndroidJavaObject.AdCalls);
+		FlurryAdsManager.Instance.HideAds();   // a banner is hidden offline too
+		Assert.Equal(new[] { "HideFlurryAds()" }, AndroidJavaObject.AdCalls);
+
+		TestWorld.Fresh();   // started offline, the connection comes back
+		TestWorld.Boot();
+		ProgressionManager.Instance.Over13 = true;
+		Engine.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+		FlurryAdsManager.Instance.ShowInterstitial(false);
+		Assert.Equal(new[] { "ShowFlurryInterstitial(AndroMitadexStartInterstitial)" }, AndroidJavaObject.AdCalls);
 	}
 
 	[Fact]
@@ -133,7 +141,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Leaderboard_SubmitsNothingSignedOut_AndShowsTheServiceError()
+	public void Leaderboard_SubmitsNothingSignedOut_ShowsTheServiceError_AndTakesTheFifthMissionSignedIn()
 	{
 		TestWorld.Fresh();
 		TestWorld.Boot();
@@ -144,6 +152,11 @@ public class ShopTests
 		Assert.Empty(GooglePlayGameServicesManager.Calls);
 		Object.FindObjectOfType<MainMenuScreen>().Button_LeaderBoard_OnClick();
 		Assert.Equal(LocalizationManager.Instance.GetString("id_GoogleError_Title"), ShownOneButton().m_Title.Text);
+
+		GooglePlayGameServicesManager.TestSignIn();
+		leaderboard.SubmitScore(100, 5, 1);
+		Assert.Contains("SubmitLeaderboardScore(YOUR_LEADERBOARD_ID_M5_1,100)", GooglePlayGameServicesManager.Calls);
+		Assert.Contains("SubmitLeaderboardScore(YOUR_LEADERBOARD_ID_M5,0)", GooglePlayGameServicesManager.Calls);
 	}
 
 	[Fact]
