@@ -431,8 +431,8 @@ public class CameraController : MonoBehaviour
 					m_LastPressedTime = 0;
 				}
 				m_OutOfReach = false;
+				m_ValideRelease = true;
 			}
-			m_ValideRelease = true;
 		}
 		else if (Input.GetMouseButtonUp(0))
 		{

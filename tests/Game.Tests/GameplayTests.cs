@@ -469,11 +469,16 @@ public class GameplayTests
 		Level l = Build();
 		Engine.Run(1.5f);
 		Vector3 centre = new Vector3(512f, 384f, 0f);
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < 4; i++)
 		{
-			Engine.SetMouse(centre, true);
+			if (i == 2)
+			{
+				Assert.False(l.Cam.Flip180);   // a tap, then one on a button in the bottom-left corner
+				Engine.Run(3f);
+			}
+			Engine.SetMouse(i == 1 ? new Vector3(50f, 50f, 0f) : centre, true);
 			Engine.Step();
-			Engine.SetMouse(centre, false);
+			Engine.SetMouse(i == 1 ? new Vector3(50f, 50f, 0f) : centre, false);
 			Engine.Step();
 		}
 		Assert.True(l.Cam.Flip180);
