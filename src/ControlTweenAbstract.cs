@@ -367,8 +367,8 @@ public abstract class ControlTweenAbstract : MonoBehaviour
 				string savedType = i_savedVar.type + i_savedVar.method;
 				// The type filter is a case-insensitive prefix match on type plus method: "move"
 				// matches "moveto" and "moveby", while "moveto" matches only the first. A filter
-				// longer than type plus method makes Substring throw ArgumentOutOfRangeException.
-				savedType = savedType.Substring(0, type.Length);
+				// longer than type plus method matches nothing.
+				savedType = savedType.Substring(0, Mathf.Min(type.Length, savedType.Length));
 				if (savedType.ToLower() == type.ToLower() && i_savedVar.isPaused)
 				{
 					i_savedVar.isPaused = false;
@@ -385,7 +385,7 @@ public abstract class ControlTweenAbstract : MonoBehaviour
 			foreach (SavedVariables i_savedVar in control.m_savedVariablesList)
 			{
 				string savedType = i_savedVar.type + i_savedVar.method;
-				savedType = savedType.Substring(0, type.Length);
+				savedType = savedType.Substring(0, Mathf.Min(type.Length, savedType.Length));
 				if (savedType.ToLower() == type.ToLower() && i_savedVar.isPaused)
 				{
 					i_savedVar.isPaused = false;
@@ -412,7 +412,7 @@ public abstract class ControlTweenAbstract : MonoBehaviour
 				// waited. With a delay of 2 s, pausing 0.5 s into the wait leaves a delay of 1.5.
 				// Zeroing delayStarted makes the physics loop restart the delay clock after
 				// resume, so the waited time is not counted twice.
-				if (i_savedVar.delay > 0  &&  i_savedVar.firstTime)
+				if (i_savedVar.delay > 0  &&  i_savedVar.firstTime  &&  i_savedVar.delayStarted != 0)
 				{
 					// Real time, not scaled time, matching how the loop measures the delay.
 					i_savedVar.delay -= (Time.realtimeSinceStartup - i_savedVar.delayStarted);
@@ -443,10 +443,10 @@ public abstract class ControlTweenAbstract : MonoBehaviour
 			foreach (SavedVariables i_savedVar in control.m_savedVariablesList)
 			{
 				string savedType = i_savedVar.type + i_savedVar.method;
-				savedType = savedType.Substring(0, type.Length);
+				savedType = savedType.Substring(0, Mathf.Min(type.Length, savedType.Length));
 				if (savedType.ToLower() == type.ToLower())
 				{
-					if (i_savedVar.delay > 0  &&  i_savedVar.firstTime)
+					if (i_savedVar.delay > 0  &&  i_savedVar.firstTime  &&  i_savedVar.delayStarted != 0)
 					{
 						i_savedVar.delay -= (Time.realtimeSinceStartup - i_savedVar.delayStarted);
 						i_savedVar.delayStarted = 0;
@@ -465,10 +465,10 @@ public abstract class ControlTweenAbstract : MonoBehaviour
 			foreach (SavedVariables i_savedVar in control.m_savedVariablesList)
 			{
 				string savedType = i_savedVar.type + i_savedVar.method;
-				savedType = savedType.Substring(0, type.Length);
+				savedType = savedType.Substring(0, Mathf.Min(type.Length, savedType.Length));
 				if (savedType.ToLower() == type.ToLower())
 				{
-					if (i_savedVar.delay > 0  &&  i_savedVar.firstTime)
+					if (i_savedVar.delay > 0  &&  i_savedVar.firstTime  &&  i_savedVar.delayStarted != 0)
 					{
 						i_savedVar.delay -= (Time.realtimeSinceStartup - i_savedVar.delayStarted);
 						i_savedVar.delayStarted = 0;
@@ -509,7 +509,7 @@ public abstract class ControlTweenAbstract : MonoBehaviour
 			foreach (SavedVariables i_savedVar in control.m_savedVariablesList)
 			{
 				string savedType = i_savedVar.type + i_savedVar.method;
-				savedType = savedType.Substring(0, type.Length);
+				savedType = savedType.Substring(0, Mathf.Min(type.Length, savedType.Length));
 				if (savedType.ToLower() == type.ToLower())
 				{
 					count ++;
@@ -551,7 +551,7 @@ public abstract class ControlTweenAbstract : MonoBehaviour
 			foreach (SavedVariables i_savedVar in control.m_savedVariablesList)
 			{
 				string savedType = i_savedVar.type + i_savedVar.method;
-				savedType = savedType.Substring(0, type.Length);
+				savedType = savedType.Substring(0, Mathf.Min(type.Length, savedType.Length));
 				if (savedType.ToLower() == type.ToLower())
 				{
 					// Only marks the entry. It stays in the list, and in Count, until the subclass
@@ -572,7 +572,7 @@ public abstract class ControlTweenAbstract : MonoBehaviour
 			foreach (SavedVariables i_savedVar in control.m_savedVariablesList)
 			{
 				string savedType = i_savedVar.type + i_savedVar.method;
-				savedType = savedType.Substring(0, type.Length);
+				savedType = savedType.Substring(0, Mathf.Min(type.Length, savedType.Length));
 				if (savedType.ToLower() == type.ToLower())
 				{
 					i_savedVar.terminate = true;

@@ -74,6 +74,7 @@ public class ControlTweenForPhysic : ControlTweenAbstract
 			}
 			InProgress = false;
 		}
+		InProgress = false;
 		foreach (SavedVariables i_terminated in terminateList)
 		{
 			// Remove from Update process
@@ -135,6 +136,7 @@ public class ControlTweenForPhysic : ControlTweenAbstract
 			}
 			InProgress = false;
 		}
+		InProgress = false;
 		foreach (SavedVariables i_terminated in terminateList)
 		{
 			// Remove from Update process

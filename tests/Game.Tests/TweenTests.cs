@@ -60,6 +60,7 @@ public class TweenTests
         tweener.MoveTo(go, new Vector3(10f, 0f, 0f), 1f);
         tweener.ScaleTo(go, new Vector3(2f, 2f, 2f), 1f);
         Engine.Run(0.3f);
+        Assert.Equal(1, ControlTweenAbstract.Count(go, "scaleto"));   // longer than "moveto"
 
         ControlTweenAbstract.Stop(go, "move");
         Engine.Step();
@@ -81,6 +82,12 @@ public class TweenTests
         NewTweener(out go).MoveTo(go, new Hashtable { { "position", new Vector3(0f, 3f, 0f) }, { "time", 0.5f }, { "delay", 0.6f } });
 
         Engine.Run(0.5f);
+        Assert.Equal(Vector3.zero, go.transform.position);
+        ControlTweenAbstract.Pause(go);
+        Engine.Run(1f);
+        ControlTweenAbstract.Pause(go);   // a second pause keeps the wait that is left
+        ControlTweenAbstract.Resume(go);
+        Engine.Run(0.06f);
         Assert.Equal(Vector3.zero, go.transform.position);
 
         Engine.Run(0.8f);
