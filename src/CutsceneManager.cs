@@ -83,8 +83,8 @@ public class CutsceneManager : BaseManager
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // Jumping to the last line lets NextCutscene's increment pass the end, so Escape
-            // finishes the scene in one step.
-            m_CurrentCutscene = m_StringSequence.Length - 1;
+            // finishes the scene in one step; an end already handled stays handled.
+            m_CurrentCutscene = Mathf.Max(m_CurrentCutscene, m_StringSequence.Length - 1);
             NextCutscene();
         }
         else if (Input.touchCount > 0)

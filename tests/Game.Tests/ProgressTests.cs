@@ -315,8 +315,11 @@ public class ProgressTests
         BuildCutscene("ID_Intro01", "ID_Intro02", "ID_Intro03");
 
         Engine.PressKey(KeyCode.Escape);
+        Engine.Step();
+        Engine.PressKey(KeyCode.Escape);   // pressed again before the next level loads
         RunUntil("Level_1_2");
         Assert.True(P.GetLevelData(1, 1).m_LevelCompleted);
+        Assert.False(P.GetLevelData(1, 2).m_LevelCompleted);
         Assert.True(P.WorldPlayed(1));
         Assert.Equal(2, P.CurrentLevel);
     }
