@@ -54,7 +54,8 @@ public class FreezeManager : BaseManager
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        m_Instance = null;
+        if (m_Instance == this)
+            m_Instance = null;
     }
 
     protected override void Awake()
@@ -212,7 +213,7 @@ public class FreezeManager : BaseManager
             {
                 // Catches a player still marked frozen while freeze is below the maximum, for
                 // example after re-entering the app.
-                if (RefManager.Instance && RefManager.Instance.Player.m_Frozen)
+                if (RefManager.Instance && RefManager.Instance.Player && RefManager.Instance.Player.m_Frozen)
                 {
                     RefManager.Instance.Player.SetFrozenState(false);
                     RefManager.Instance.Player.UnfreezeGunFX();
@@ -281,7 +282,7 @@ public class FreezeManager : BaseManager
     {
         ProfileManager.Instance.Unregister(
             ProfileManager.ManagerId.Freeze,
-            ProfileManager.UserFiles.ProgressLevelUser
+            ProfileManager.GlobalFiles.GlobalFile
         );
     }
     public void ResetData()

@@ -190,6 +190,9 @@ public class PopupTests
     {
         TestWorld.Fresh();
         Start(true);
+        Object.Instantiate(Resources.Load("Managers/FreezeManager"));   // a second one drops itself
+        new GameObject("Refs").AddComponent<RefManager>();   // a scene with references and no player
+        Engine.Step();
         ApplicationManager.Instance.ReloadTime = 90.5f;
         FreezeManager.Instance.AddFreeze(10f);
         Engine.Run(0.04f);   // the countdown starts in LateUpdate, the menu shows it on the next frame
