@@ -40,6 +40,9 @@ public class CollectableTarget : CollectableBonus
 			
 			// Respawn turns the collider back on.
 			collider.enabled = false;
+			m_Collected = true;
+			// Dropped here, as Update no longer runs once the piece is deactivated below.
+			m_TargetTransform = null;
 			
 			FabricManagerExt.Instance.PlaySFX_2D(FabricManagerExt.SoundEvent.bob_col_parts);
 			PoolManager.Instance.GetObjectForType(RefManager.Instance.m_TrashCollectFX.name, m_Transform.position, m_Transform.rotation, true);

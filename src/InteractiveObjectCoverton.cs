@@ -59,7 +59,6 @@ public class InteractiveObjectCoverton : InteractiveObjectBase
 			switch(component.m_TypeID)
 			{
 			    case InteractiveObjectBase.IOType.PlayerPart:
-			      if(!component.IsActive())
 				  ContactWithPlayerPart (component as InteractiveObjectPlayerPart);
 					break;
 			
@@ -84,7 +83,7 @@ public class InteractiveObjectCoverton : InteractiveObjectBase
 							// The creature must lie ahead of the crate's centre along its travel,
 							// beyond the box's half-extent in that direction. That means the
 							// leading face hit it, not a side or the back.
-							if(distance > 0 && (distance > Mathf.Abs(Vector3.Dot(col.bounds.extents, normBoxVelocity))))
+							if(distance > 0 && (distance > Vector3.Dot(col.bounds.extents, new Vector3(Mathf.Abs(normBoxVelocity.x), Mathf.Abs(normBoxVelocity.y), Mathf.Abs(normBoxVelocity.z)))))
 								ContactWithStuningObject(stuningObj.rigidbody.velocity, stuningObj.m_StunTime);
 						}
 					}

@@ -46,17 +46,17 @@ public class InteractiveObjectEjector : InteractiveObjectBase
 				m_ObjsInEjector[i].Ejected(m_FixPoint);
 				m_ObjsToDestroy.Add(m_ObjsInEjector[i]);
 				m_ObjsInEjector.RemoveAt(i);
-				m_TimeSinceEnter.RemoveAt(i);
+				m_TimeSinceEnter.RemoveAt(i--);
 			}
 		}
 		for (int i = 0; i < m_ObjsToDestroy.Count ; ++i)
 		{
 			if(m_ObjsToDestroy[i] == null)
-				m_ObjsToDestroy.RemoveAt(i);
+				m_ObjsToDestroy.RemoveAt(i--);
 			else if(m_ObjsToDestroy[i].m_ReadyToRespawn && !m_WaitForRespawn)
 			{
 				m_ObjsToDestroy[i].FinishRespawn();
-				m_ObjsToDestroy.RemoveAt(i);
+				m_ObjsToDestroy.RemoveAt(i--);
 				m_WaitForRespawn = true;
 				Invoke("WaitForRespawn", 0.5f);
 			}
@@ -86,7 +86,7 @@ public class InteractiveObjectEjector : InteractiveObjectBase
 	
 	protected override void OnTriggerStay(Collider i_Collider)
 	{
-		base.OnTriggerEnter(i_Collider);
+		base.OnTriggerStay(i_Collider);
 		EjectableObject ejectableObj = i_Collider.GetComponent<EjectableObject>();
 		if(ejectableObj)
 		{

@@ -19,8 +19,8 @@ public class InteractiveObjectPlayerPart : InteractiveObjectBase
         // Make sure the object is in the middle of the pressure plate
         m_Transform.position = i_Position;
 
-        // Turn off the physics update
-        b_Inactive = true;
+        // The physics update is off while on the plate
+        b_Inactive = i_AddedToPlate;
 
     }
 }

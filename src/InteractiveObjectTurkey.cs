@@ -79,7 +79,7 @@ public class InteractiveObjectTurkey : InteractiveObjectBase
                             if (cosine > 0)
                             {
                                 // the turkey is in the path of the crate
-                                if (cosine > Mathf.Abs(Vector3.Dot(i_Collider.bounds.extents, crateDirection)))
+                                if (cosine > Vector3.Dot(i_Collider.bounds.extents, new Vector3(Mathf.Abs(crateDirection.x), Mathf.Abs(crateDirection.y), Mathf.Abs(crateDirection.z))))
                                 {
                                     // Example: crate moving +x, extents (1,1,1), turkey 1.5 ahead.
                                     // 1.5 > 1, so it is past the crate's leading face and gets
@@ -118,7 +118,7 @@ public class InteractiveObjectTurkey : InteractiveObjectBase
     }
     protected override void OnTriggerStay(Collider i_Collider)
     {
-        base.OnTriggerEnter(i_Collider);
+        base.OnTriggerStay(i_Collider);
         // Get the component
         InteractiveObjectBase collisionInteractiveObject = i_Collider.GetComponent<InteractiveObjectBase>();
 

@@ -374,6 +374,12 @@ public class GameplayTests
 		Assert.True(cov.rigidbody.isKinematic);
 		Engine.Run(3f);
 		Assert.True(cov.IsActive());
+
+		cov.m_AnimController.m_Animation = cov.m_Art.m_LaserStatic;
+		cov.m_AnimController.m_TouchBob = new AnimationClip { name = "touch" };
+		Io<InteractiveObjectPlayerPart>(Box("Part", cov.transform.position.x, 0.5f, false, true), IOType.PlayerPart);
+		Engine.Step();
+		Assert.True(cov.animation.IsPlaying("touch"));
 	}
 
 	[Fact]
@@ -556,11 +562,18 @@ public class GameplayTests
 		l.Bob.m_Magnet.transform.localScale = new Vector3(10f, 10f, 1f);
 		l.Bob.m_Magnet.AddComponent<BoxCollider>().isTrigger = true;
 		Box("Jelly", 4f, 0f, true).AddComponent<CollectableGelatine>();
+		CollectableTarget piece = Box("Piece", -4f, 0f, true).AddComponent<CollectableTarget>();
 		ProgressionManager.Instance.m_Magnets = 1;
 		Engine.Run(1f);
 		Assert.True(l.Bob.MagnetEnabled);
 		Assert.Equal(0, ProgressionManager.Instance.m_Magnets);
 		Assert.Equal(1, LevelManager.Instance.GelatinesAbsorbed);
+		Assert.True(piece.Collected);
+
+		l.Bob.m_Magnet.SetActive(false);   // out of the magnet's reach, a respawned piece stays put
+		piece.Respawn();
+		Engine.Run(0.5f);
+		Assert.Equal(new Vector3(-4f, 0f, 0f), piece.transform.position);
 	}
 
 	[Fact]
@@ -613,6 +626,9 @@ public class GameplayTests
 		Assert.True(red.m_Opened && !blue.m_Opened);
 		Assert.Equal(new Vector3(10f, 0f, 0f), part.transform.position);
 		Assert.True(part.rigidbody.isKinematic && part.collider.isTrigger);
+
+		part.GetComponent<InteractiveObjectPlayerPart>().SetStuckToPressurePlate(plate, plate.transform.position, false);
+		Assert.True(part.GetComponent<InteractiveObjectPlayerPart>().IsActive() && part.rigidbody.useGravity);
 	}
 
 	[Fact]
