@@ -280,7 +280,7 @@ public class LightmapsManager : BaseManager
         
         lightmapLevelConfig.m_AmbianceList.Add((int)i_Ambiance, ambianceConfig);
    
-        using (FileStream fileStream = File.Open(m_ConfigPath, FileMode.OpenOrCreate))
+        using (FileStream fileStream = File.Open(m_ConfigPath, FileMode.Create))
         {
             BinaryFormatter formatter = new BinaryFormatter();
             try
@@ -289,6 +289,7 @@ public class LightmapsManager : BaseManager
             }
             catch (SerializationException)
             {
+                throw;
             }
         }
     }

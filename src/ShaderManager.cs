@@ -52,7 +52,7 @@ public class ShaderManager : MonoBehaviour {
             Renderer[] allRenderers = (UnityEngine.Renderer[])FindObjectsOfType(typeof(Renderer));
             foreach (Renderer oRenderer in allRenderers)
             {
-                oRenderer.lightmapIndex = 0;
+                oRenderer.lightmapIndex = 255;
                 oRenderer.lightmapTilingOffset = new Vector4(1, 1, 0, 0);
             }
 

@@ -32,6 +32,12 @@ public class PartsTests
         ((GameObject)Resources.Load("Managers/QualityManager")).GetComponent<QualityManager>().bCheatLowMode = true;
         TestWorld.Boot();
         Assert.True(QualityManager.Instance.LowMode);
+        Renderer wall = new GameObject("Wall").AddComponent<Renderer>();
+        GameObject shaders = new GameObject("Shaders");
+        shaders.SetActive(false);
+        shaders.AddComponent<ShaderManager>().m_ShaderModifier = new ShaderManager.ShaderModifier[0];
+        shaders.SetActive(true);   // the level wakes in low mode: no lightmap at all
+        Assert.Equal(255, wall.lightmapIndex);
     }
 
     [Fact]
