@@ -52,10 +52,7 @@ public class ClickableUFO : MonoBehaviour
 	{
 		if (!m_Found)
 		{
-			// incUFOFound runs on every press while not found, whether or not the release counts
-			// as a click.
 			m_TimeClick = Time.time;
-			ProgressionManager.Instance.incUFOFound();
 		}
 	}
 
@@ -71,6 +68,7 @@ public class ClickableUFO : MonoBehaviour
 	private void Clicked()
 	{
 		ProgressionManager.Instance.UFOClicked();
+		ProgressionManager.Instance.incUFOFound();
 		if (m_TypeToGive == PowerUpType.Magnet)
 		{
 			ProgressionManager.Instance.AddMagnets(m_QtyToGive);

@@ -360,6 +360,7 @@ public class HUDManager : BaseManager
 	{
 		if(i_Highlight)
 		{
+			CancelInvoke("RemoveHighlightTurbine");
 			m_ButtonSwitch.SetControlState(UIButton.CONTROL_STATE.ACTIVE);
 			m_TutorialArrows.SetActive(true);
 		}
