@@ -870,13 +870,7 @@ public class ProfileManager : BaseManager {
 				}
 			}
 			catch{
-				List<RegisteredGameData> li = m_GameDataCallbackList[str];
-				for(int i = li.Count, j = 0; j < i; ++j)
-				{
-					if(li[j].m_resetFunction != null){
-						li[j].m_resetFunction();
-					}
-				}
+				ResetDataFile(i_path);
 			}
 			finally{
 				stream.Close();
