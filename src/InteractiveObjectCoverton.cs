@@ -59,6 +59,7 @@ public class InteractiveObjectCoverton : InteractiveObjectBase
 			switch(component.m_TypeID)
 			{
 			    case InteractiveObjectBase.IOType.PlayerPart:
+			      if(component.IsActive())
 				  ContactWithPlayerPart (component as InteractiveObjectPlayerPart);
 					break;
 			
