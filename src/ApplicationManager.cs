@@ -133,7 +133,7 @@ public class ApplicationManager : MonoBehaviour
 	/// <summary>
 	/// Loads the scene once the pending transition has run (at the earliest on the next frame).
 	/// </summary>
-	private IEnumerator Load(string i_Scene)
+	public static IEnumerator Load(string i_Scene)
 	{
 		yield return new WaitForSeconds(TransitionManager.Instance.TakeDuration());
 		Application.LoadLevel(i_Scene);

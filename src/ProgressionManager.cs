@@ -1,5 +1,4 @@
 using System.IO;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using RenvoTec;
@@ -223,13 +222,7 @@ public class ProgressionManager : BaseManager
 	{
 		m_CurrentWorld = i_World;
 		m_CurrentLevel = i_Level;
-		StartCoroutine(LoadLevel("Level_" + i_World + "_" + i_Level));
-	}
-
-	private IEnumerator LoadLevel(string i_Scene)
-	{
-		yield return new WaitForSeconds(TransitionManager.Instance.TakeDuration());
-		Application.LoadLevel(i_Scene);
+		StartCoroutine(ApplicationManager.Load("Level_" + i_World + "_" + i_Level));
 	}
 
 	/// <summary>
