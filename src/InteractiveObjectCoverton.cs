@@ -53,7 +53,7 @@ public class InteractiveObjectCoverton : InteractiveObjectBase
 	
 	void OnCollisionEnter (Collision i_Collision)
 	{
-		InteractiveObjectBase component = i_Collision.gameObject.GetComponentInChildren<InteractiveObjectBase> () as InteractiveObjectBase;
+		InteractiveObjectBase component = i_Collision.gameObject.GetComponentInChildren<InteractiveObjectBase> ();
 		if (component && component.IsActive ())
 		{
 			switch(component.m_TypeID)

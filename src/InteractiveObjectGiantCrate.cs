@@ -67,7 +67,7 @@ public class InteractiveObjectGiantCrate : InteractiveObjectBase
 	
 	private void OnCollisionStay (Collision i_Collision)
 	{
-		InteractiveObjectBase component = i_Collision.gameObject.GetComponentInChildren<InteractiveObjectBase>() as InteractiveObjectBase;
+		InteractiveObjectBase component = i_Collision.gameObject.GetComponentInChildren<InteractiveObjectBase>();
 		// A crush needs the velocity to flip between frames, for example (1,0,0) then (-1,0,0)
 		// gives -1 < -0.8. The other object must also lie opposite the new velocity, so the crate
 		// has just rebounded off it.

@@ -313,8 +313,7 @@ public class ProfileManager : BaseManager {
 			
 			foreach( string item in strDir)
 			{
-				string str = Path.GetFileName(item);
-				m_ProfileList.Add(str);
+				m_ProfileList.Add(Path.GetFileName(item));
 			}
 		}
 	}
@@ -337,7 +336,7 @@ public class ProfileManager : BaseManager {
 		foreach (var item in m_GameDataCallbackList.Keys) {
 			if(Enum.IsDefined(typeof(GlobalFiles), item))
 			{
-				GlobalFiles i = (GlobalFiles)((int)System.Enum.Parse(typeof(GlobalFiles), item));
+				GlobalFiles i = (GlobalFiles)System.Enum.Parse(typeof(GlobalFiles), item);
 				ResetDataFile(i);
 			}
 		}
@@ -349,7 +348,7 @@ public class ProfileManager : BaseManager {
 			foreach (var item in m_GameDataCallbackList.Keys) {
 				if(Enum.IsDefined(typeof(UserFiles), item))
 				{
-					UserFiles i = (UserFiles)((int)System.Enum.Parse(typeof(UserFiles), item));
+					UserFiles i = (UserFiles)System.Enum.Parse(typeof(UserFiles), item);
 					ResetDataFile(i);
 				}
 			}
@@ -398,7 +397,7 @@ public class ProfileManager : BaseManager {
 		foreach (var item in m_GameDataCallbackList.Keys) {
 			if(Enum.IsDefined(typeof(GlobalFiles), item))
 			{
-				GlobalFiles i = (GlobalFiles)((int)System.Enum.Parse(typeof(GlobalFiles), item));
+				GlobalFiles i = (GlobalFiles)System.Enum.Parse(typeof(GlobalFiles), item);
 				SaveDataToFile(i);
 			}
 		}
@@ -410,7 +409,7 @@ public class ProfileManager : BaseManager {
 			foreach (var item in m_GameDataCallbackList.Keys) {
 				if(Enum.IsDefined(typeof(UserFiles), item))
 				{
-					UserFiles i = (UserFiles)((int)System.Enum.Parse(typeof(UserFiles), item));
+					UserFiles i = (UserFiles)System.Enum.Parse(typeof(UserFiles), item);
 					SaveDataToFile(i);
 				}
 			}
@@ -467,7 +466,7 @@ public class ProfileManager : BaseManager {
 		foreach (var item in m_GameDataCallbackList.Keys) {
 			if(Enum.IsDefined(typeof(GlobalFiles), item))
 			{
-				GlobalFiles i = (GlobalFiles)((int)System.Enum.Parse(typeof(GlobalFiles), item));
+				GlobalFiles i = (GlobalFiles)System.Enum.Parse(typeof(GlobalFiles), item);
 				LoadDataFromFile(i);
 			}
 		}
@@ -479,7 +478,7 @@ public class ProfileManager : BaseManager {
 			foreach (var item in m_GameDataCallbackList.Keys) {
 				if(Enum.IsDefined(typeof(UserFiles), item))
 				{
-					UserFiles i = (UserFiles)((int)System.Enum.Parse(typeof(UserFiles), item));
+					UserFiles i = (UserFiles)System.Enum.Parse(typeof(UserFiles), item);
 					LoadDataFromFile(i);
 				}
 			}
