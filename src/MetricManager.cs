@@ -137,10 +137,9 @@ public class MetricManager : MonoBehaviour
       System.Collections.Hashtable lo_Hashtable = new System.Collections.Hashtable();
       FillCommonMetricAttributes( ref lo_Hashtable );
 
-      int a = (int)ao_MetricName;
-      lo_Hashtable.Add( "mid", a );
+      lo_Hashtable.Add( "mid", (int)ao_MetricName );
 
-      m_MetricList.Add( lo_Hashtable as object );
+      m_MetricList.Add( lo_Hashtable );
 
      AddedNewMetric( false, is_closing );
 
@@ -164,11 +163,10 @@ public class MetricManager : MonoBehaviour
       System.Collections.Hashtable lo_Hashtable = new System.Collections.Hashtable();
       FillCommonMetricAttributes( ref lo_Hashtable );
 
-      int a = (int)ao_MetricName;
-      lo_Hashtable.Add( "mid", a );
+      lo_Hashtable.Add( "mid", (int)ao_MetricName );
       lo_Hashtable.Add( "a0", ao_Attribute_01 );
 
-      m_MetricList.Add( lo_Hashtable as object );
+      m_MetricList.Add( lo_Hashtable );
 
       AddedNewMetric(false, is_closing);
 
@@ -192,13 +190,12 @@ public class MetricManager : MonoBehaviour
       System.Collections.Hashtable lo_Hashtable = new System.Collections.Hashtable();
       FillCommonMetricAttributes( ref lo_Hashtable );
 
-      int a = (int)ao_MetricName;
-      lo_Hashtable.Add( "mid", a );
+      lo_Hashtable.Add( "mid", (int)ao_MetricName );
       lo_Hashtable.Add( "a0", ao_Attribute_01 );
       lo_Hashtable.Add( "a1", ao_Attribute_02 );
       
 
-      m_MetricList.Add( lo_Hashtable as object );
+      m_MetricList.Add( lo_Hashtable );
 
       AddedNewMetric(false, is_closing);
 
@@ -223,13 +220,12 @@ public class MetricManager : MonoBehaviour
       System.Collections.Hashtable lo_Hashtable = new System.Collections.Hashtable();
       FillCommonMetricAttributes( ref lo_Hashtable );
 
-      int a = (int)ao_MetricName;
-      lo_Hashtable.Add( "mid", a );
+      lo_Hashtable.Add( "mid", (int)ao_MetricName );
       lo_Hashtable.Add( "a0", ao_Attribute_01 );
       lo_Hashtable.Add( "a1", ao_Attribute_02 );
       lo_Hashtable.Add( "a2", ao_Attribute_03 );
       
-      m_MetricList.Add( lo_Hashtable as object );
+      m_MetricList.Add( lo_Hashtable );
 
       AddedNewMetric(false, is_closing);
 
@@ -253,14 +249,13 @@ public class MetricManager : MonoBehaviour
       System.Collections.Hashtable lo_Hashtable = new System.Collections.Hashtable();
       FillCommonMetricAttributes( ref lo_Hashtable );
 
-      int a = (int)ao_MetricName;
-      lo_Hashtable.Add( "mid", a );
+      lo_Hashtable.Add( "mid", (int)ao_MetricName );
       lo_Hashtable.Add( "a0", ao_Attribute_01 );
       lo_Hashtable.Add( "a1", ao_Attribute_02 );
       lo_Hashtable.Add( "a2", ao_Attribute_03 );
       lo_Hashtable.Add( "a3", ao_Attribute_04 );
       
-      m_MetricList.Add( lo_Hashtable as object );
+      m_MetricList.Add( lo_Hashtable );
 
       AddedNewMetric(false, is_closing);
 
@@ -286,15 +281,14 @@ public class MetricManager : MonoBehaviour
       System.Collections.Hashtable lo_Hashtable = new System.Collections.Hashtable();
       FillCommonMetricAttributes( ref lo_Hashtable );
 
-      int a = (int)ao_MetricName;
-      lo_Hashtable.Add("mid", a);
+      lo_Hashtable.Add("mid", (int)ao_MetricName);
       lo_Hashtable.Add("a0", ao_Attribute_01);
       lo_Hashtable.Add("a1", ao_Attribute_02);
       lo_Hashtable.Add("a2", ao_Attribute_03);
       lo_Hashtable.Add("a3", ao_Attribute_04);
       lo_Hashtable.Add("a4", MiniJSON.jsonEncode(ao_Attribute_05));
       
-      m_MetricList.Add( lo_Hashtable as object );
+      m_MetricList.Add( lo_Hashtable );
 
       AddedNewMetric(false, is_closing);
 
@@ -314,8 +308,7 @@ public class MetricManager : MonoBehaviour
        System.Collections.Hashtable lo_Hashtable = new System.Collections.Hashtable();
        FillCommonMetricAttributes(ref lo_Hashtable);
 
-       int a = (int)ao_MetricName;
-       lo_Hashtable.Add("mid", a);
+       lo_Hashtable.Add("mid", (int)ao_MetricName);
        lo_Hashtable.Add("a0", ao_Attribute_01);
        lo_Hashtable.Add("a1", ao_Attribute_02);
        lo_Hashtable.Add("a2", ao_Attribute_03);
@@ -326,7 +319,7 @@ public class MetricManager : MonoBehaviour
        lo_Hashtable.Add("a7", ao_Attribute_08);
        lo_Hashtable.Add("a8", ao_Attribute_09);
 
-       m_MetricList.Add(lo_Hashtable as object);
+       m_MetricList.Add(lo_Hashtable);
 
        AddedNewMetric(false, is_closing);
 
@@ -365,8 +358,8 @@ public class MetricManager : MonoBehaviour
 
    private void FillCommonMetricAttributes( ref System.Collections.Hashtable ao_Info )
    {
-      int l_Realtimemsec = (int)Time.realtimeSinceStartup;
-      ao_Info.Add( "t", (object)l_Realtimemsec );
+      int l_RealtimeSec = (int)Time.realtimeSinceStartup;
+      ao_Info.Add( "t", l_RealtimeSec );
    }
 
    private void AddedNewMetric( bool ab_ForceSending)
@@ -400,7 +393,7 @@ public class MetricManager : MonoBehaviour
            return;
 
        ServerRequestManager.Instance.SendRequest(m_ServerMetricActionName,
-                                                 (object)m_MetricList, Callback_Metrics, true, true);
+                                                 m_MetricList, Callback_Metrics, true, true);
 
        m_MetricList.Clear();
        m_LastTimeUpdatedServer = Time.realtimeSinceStartup;
