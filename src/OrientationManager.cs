@@ -24,8 +24,7 @@ public class OrientationManager : MonoBehaviour
     {
         if (Screen.orientation == ScreenOrientation.LandscapeLeft)
         {
-            Vector3 z = Input.acceleration;
-            if (z.x > 0.2f)
+            if (Input.acceleration.x > 0.2f)
             {
                 if (++m_Frame >= m_FrameToUpdate)
                 {

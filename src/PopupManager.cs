@@ -220,17 +220,13 @@ public class PopupManager : MonoBehaviour
     /// <returns>"popup" found, otherwise null.</returns>
     public BasePopup FindPopup(ApplicationConfig.POPUP i_Popup)
     {
-        BasePopup _current = null;
-
         // Matches by name prefix, relying on ShowPopupSync naming each instance after its enum
         // value. Find scans from the bottom, so the lowest match is returned.
-        _current = m_ListPopup.Find((BasePopup p_Popup) =>
+        return m_ListPopup.Find((BasePopup p_Popup) =>
         {
             return p_Popup.m_RefGameObject.name.StartsWith(i_Popup.ToString());
         }
         );
-
-        return _current;
     }
 
     #endregion
@@ -541,9 +537,9 @@ public class PopupManager : MonoBehaviour
 
         if (m_ListHidePopup.Count > 0)
         {
-            BasePopup info = m_ListHidePopup[0];
+            BasePopup popup = m_ListHidePopup[0];
             m_ListHidePopup.RemoveAt(0);
-            HidePopupSync(info);
+            HidePopupSync(popup);
             return;
         }
 
