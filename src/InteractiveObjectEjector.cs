@@ -17,11 +17,11 @@ public class InteractiveObjectEjector : InteractiveObjectBase
 	
 	List<EjectableObject> m_ObjsToDestroy = new List<EjectableObject>();
 	/// <summary>
-	/// m_ObjsInEjector and m_TimeSinceEnter are parallel lists and must be added to and removed
+	/// m_ObjsInEjector and m_EnterTime are parallel lists and must be added to and removed
 	/// from at the same index.
 	/// </summary>
 	List<EjectableObject> m_ObjsInEjector = new List<EjectableObject>();
-	List<float> m_TimeSinceEnter = new List<float>();
+	List<float> m_EnterTime = new List<float>();
 	/// <summary>
 	/// Static, so all ejectors share it: at most one respawn across every ejector per 0.5 s.
 	/// </summary>
@@ -41,12 +41,12 @@ public class InteractiveObjectEjector : InteractiveObjectBase
 	{
 		for (int i = 0; i < m_ObjsInEjector.Count ; ++i)
 		{
-			if(Time.time - m_TimeSinceEnter[i] > m_ObjsInEjector[i].m_TimeTillEjection)
+			if(Time.time - m_EnterTime[i] > m_ObjsInEjector[i].m_TimeTillEjection)
 			{
 				m_ObjsInEjector[i].Ejected(m_FixPoint);
 				m_ObjsToDestroy.Add(m_ObjsInEjector[i]);
 				m_ObjsInEjector.RemoveAt(i);
-				m_TimeSinceEnter.RemoveAt(i--);
+				m_EnterTime.RemoveAt(i--);
 			}
 		}
 		for (int i = 0; i < m_ObjsToDestroy.Count ; ++i)
@@ -100,7 +100,7 @@ public class InteractiveObjectEjector : InteractiveObjectBase
 				FabricManagerExt.Instance.PlaySFX_2D(FabricManagerExt.SoundEvent.bob_ob_ejection);
 			}
 			m_ObjsInEjector.Add(ejectableObj);
-			m_TimeSinceEnter.Add(Time.time);
+			m_EnterTime.Add(Time.time);
 		}
 	}
 	
@@ -115,7 +115,7 @@ public class InteractiveObjectEjector : InteractiveObjectBase
 				// Only objects not yet ejected are dropped. Ejected ones stay in m_ObjsToDestroy
 				// until they respawn.
 				m_ObjsInEjector.RemoveAt(index);
-				m_TimeSinceEnter.RemoveAt(index);
+				m_EnterTime.RemoveAt(index);
 				StopAnimIfEmpty();
 			}
 		}

@@ -16,26 +16,26 @@ public class InteractiveObjectSmallCrate : InteractiveObjectBase
 
     void Update()
     {
-        float wobbleStrength = 0;
+        float impactVolume = 0;
         // Both speeds are squared: below 10 means under about 3.2 units/s, above 100 means over 10
         // units/s. A sudden stop plays the impact at prev/650, e.g. 200 gives 0.31.
         if (m_Rigidbody.velocity.sqrMagnitude < 10 && m_PrevVelocity > 100)
         {
-            wobbleStrength = m_PrevVelocity / 650;
+            impactVolume = m_PrevVelocity / 650;
         }
 
         // If spin dropped by more than a quarter from above 1, this overrides the volume with half
         // the current squared spin.
         if (m_Rigidbody.angularVelocity.sqrMagnitude < m_PrevAngularVelocity * 0.75f && m_PrevAngularVelocity > 1)
         {
-            wobbleStrength = m_Rigidbody.angularVelocity.sqrMagnitude / 2;
+            impactVolume = m_Rigidbody.angularVelocity.sqrMagnitude / 2;
         }
         // A volume of 0 means no impact this frame. Anything louder is capped at 0.5.
-        wobbleStrength = Mathf.Clamp(wobbleStrength, 0, 0.5f);
-        if (wobbleStrength != 0)
+        impactVolume = Mathf.Clamp(impactVolume, 0, 0.5f);
+        if (impactVolume != 0)
         {
             FabricManagerExt.Instance.PlaySFX_2D(FabricManagerExt.SoundEvent.bob_ob_crate_impact);
-            FabricManagerExt.Instance.ChangeVolume(FabricManagerExt.SoundEvent.bob_ob_crate_impact, wobbleStrength, null);
+            FabricManagerExt.Instance.ChangeVolume(FabricManagerExt.SoundEvent.bob_ob_crate_impact, impactVolume, null);
         }
         // Stored squared, to compare against the squared values next frame.
         m_PrevAngularVelocity = m_Rigidbody.angularVelocity.sqrMagnitude;

@@ -61,7 +61,7 @@ public class InteractiveObjectTurkey : InteractiveObjectBase
         {
             if (collisionInteractiveObject.m_TypeID == IOType.GiantCrate)
             {
-                StunningObject stunningObject = (StunningObject)i_Collider.GetComponent<StunningObject>();
+                StunningObject stunningObject = i_Collider.GetComponent<StunningObject>();
                 if (stunningObject)
                 {
                     if (i_Collider as BoxCollider != null)
@@ -72,14 +72,14 @@ public class InteractiveObjectTurkey : InteractiveObjectBase
                             Vector3 crateDirection     = i_Collider.rigidbody.velocity.normalized;
                             Vector3 turkeyRelativePos = m_Transform.position - i_Collider.transform.position;
                             // This is the distance of the turkey ahead of the crate centre along
-                            // its motion, not a true cosine.
-                            float cosine = Vector3.Dot(turkeyRelativePos, crateDirection);
+                            // its motion.
+                            float distanceAhead = Vector3.Dot(turkeyRelativePos, crateDirection);
                             
                             // The turkey is in front of the giant crate
-                            if (cosine > 0)
+                            if (distanceAhead > 0)
                             {
                                 // the turkey is in the path of the crate
-                                if (cosine > Vector3.Dot(i_Collider.bounds.extents, new Vector3(Mathf.Abs(crateDirection.x), Mathf.Abs(crateDirection.y), Mathf.Abs(crateDirection.z))))
+                                if (distanceAhead > Vector3.Dot(i_Collider.bounds.extents, new Vector3(Mathf.Abs(crateDirection.x), Mathf.Abs(crateDirection.y), Mathf.Abs(crateDirection.z))))
                                 {
                                     // Example: crate moving +x, extents (1,1,1), turkey 1.5 ahead.
                                     // 1.5 > 1, so it is past the crate's leading face and gets

@@ -233,7 +233,7 @@ public class LightmapsManager : BaseManager
            File.Create(m_ConfigPath).Dispose();
         }
 
-        Dictionary<string, LightmapLevelConfig> tmp;
+        Dictionary<string, LightmapLevelConfig> levelConfigs;
 
         TextAsset asset = Resources.Load(m_ConfigFileName) as TextAsset;
 
@@ -243,24 +243,24 @@ public class LightmapsManager : BaseManager
             BinaryFormatter formatter = new BinaryFormatter();
             try
             {
-                tmp = ((byte[])formatter.Deserialize(stream)).DravatroDeserializeToDictionary<string, LightmapLevelConfig>();
+                levelConfigs = ((byte[])formatter.Deserialize(stream)).DravatroDeserializeToDictionary<string, LightmapLevelConfig>();
             }
             catch (SerializationException)
             {
-                tmp = new Dictionary<string, LightmapLevelConfig>();
+                levelConfigs = new Dictionary<string, LightmapLevelConfig>();
             }
         }
         else
         {
-            tmp = new Dictionary<string, LightmapLevelConfig>();
+            levelConfigs = new Dictionary<string, LightmapLevelConfig>();
         }
 
-        if (!tmp.ContainsKey(i_SceneName))
+        if (!levelConfigs.ContainsKey(i_SceneName))
         {
-            tmp.Add(i_SceneName, new LightmapLevelConfig());
+            levelConfigs.Add(i_SceneName, new LightmapLevelConfig());
         }
 
-        LightmapLevelConfig lightmapLevelConfig = tmp[i_SceneName];
+        LightmapLevelConfig lightmapLevelConfig = levelConfigs[i_SceneName];
    
         if (lightmapLevelConfig.m_AmbianceList.ContainsKey((int)i_Ambiance))
         {
@@ -285,7 +285,7 @@ public class LightmapsManager : BaseManager
             BinaryFormatter formatter = new BinaryFormatter();
             try
             {
-                formatter.Serialize(fileStream, tmp.DravatroSerialize());
+                formatter.Serialize(fileStream, levelConfigs.DravatroSerialize());
             }
             catch (SerializationException)
             {

@@ -196,9 +196,9 @@ public class MainMenuScreen : UIScreen
 					s_Counter++;
 
 					int val = ad.m_Val;
-					bool random = (val < 0 ? true : false);
+					bool repeating = (val < 0 ? true : false);
 
-					if ((!random && s_Counter == ad.m_Val) || (random && s_Counter % ad.m_Val == 0))
+					if ((!repeating && s_Counter == ad.m_Val) || (repeating && s_Counter % ad.m_Val == 0))
 					{
 						FlurryAdsManager.Instance.ShowInterstitialWithName(ad.m_Ad);
 					}

@@ -44,10 +44,10 @@ public class UIScrollListWithDots : UIScrollList
 				{
 					// Each dot owns an equal slice of the 0..1 range; with 4 dots the slice is
 					// 0.25, so position 0.6 lights dot 2.
-					float i = 1.0f / m_Dots.Count;
+					float slice = 1.0f / m_Dots.Count;
 					for(int cpt = 0; cpt < m_Dots.Count; cpt++)
 					{
-						if(ScrollPosition >= (i * cpt) && ScrollPosition < (i * (cpt+1)))
+						if(ScrollPosition >= (slice * cpt) && ScrollPosition < (slice * (cpt+1)))
 						{
 							m_Dots[cpt].PlayAnim(1);
 						}
