@@ -1,4 +1,4 @@
-// The start: does Unity's part of starting the game (shared/DESIGN.md, "The start").
+// The start: does Unity's part of starting the game.
 // Usage: Host [--data DIR] [KEY|Handler ...]
 using System;
 using System.Collections.Generic;

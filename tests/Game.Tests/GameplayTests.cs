@@ -174,7 +174,7 @@ public class GameplayTests
 	[Fact]
 	public void Doors_OpenOneColourThenMasterKeyOpensTheLastAndFiresAllDoorsOpen()
 	{
-		Level l = Build();
+		Build();
 		TutorialManager.Instance.m_Elements = new[] { new TutorialManager.TutorialElement { m_Trigger = Trigger.AllDoorsOpen, m_TextID = "ID_Tuto_AllDoorsOpen" } };
 		GameObject doors = new GameObject("Doors");
 		Door red = AddDoor(doors, DoorManager.DoorType.Red), blue = AddDoor(doors, DoorManager.DoorType.Blue);
@@ -507,7 +507,7 @@ public class GameplayTests
 	[Fact]
 	public void Hud_CountersShowTakenOverMaxAndStartTimerCountsThreeSeconds()
 	{
-		Level l = Build();
+		Build();
 		GameObject doors = new GameObject("Doors");
 		Manager<DoorManager>(m => m.m_DoorParent = doors);
 		Box("Jelly", 0.5f, 0f, true).AddComponent<CollectableGelatine>();

@@ -72,7 +72,7 @@ public class ProgressTests
         GameObject go = new GameObject("Cutscene");
         CutSceneVisual visual = Child<CutSceneVisual>(go);
         visual.m_CharacterSprites = new PackedSprite[3];
-        for (int i = 0; i < 3; i++) visual.m_CharacterSprites[i] = Child<PackedSprite>(go);
+        for (int i = 0; i < visual.m_CharacterSprites.Length; i++) visual.m_CharacterSprites[i] = Child<PackedSprite>(go);
         visual.m_TextName = Child<SpriteText>(go);
         visual.m_TextSpeak = Child<SpriteText>(go);
         CutsceneManager cutscene = go.AddComponent<CutsceneManager>();
