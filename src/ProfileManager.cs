@@ -30,7 +30,7 @@ public class ProfileManager : BaseManager {
 	};
 
 	private const float m_FileVersion = 0.01f; //Version actuelle de la sauvegarde, utile pour le retro-compatibiliter
-	private const float m_CompatibleVersion = 0.01f; //Version minimale pour la retro-compatibilitťé
+	private const float m_CompatibleVersion = 0.01f; //Version minimale pour la retro-compatibilité
 
 	public static bool s_OldSaveGame = false;
 	public string m_SaveFileName = "SaveGameFile";
@@ -42,13 +42,13 @@ public class ProfileManager : BaseManager {
 
 	//Les fichiers globals
 	public enum GlobalFiles{
-		GlobalFile //Le fichier contient les ĆlĆments du fichier global root/save/GlobalFile.svg
+		GlobalFile //Le fichier contient les éléments du fichier global root/save/GlobalFile.svg
 	}
 
 	//Les fichiers User
 	public enum UserFiles{
 		UserFile, //Fichier contenant toutes les informations d'un user (language etc..)
-		ProgressLevelUser, //fichier contenant toutes les infos relatives ŗ la progression en level
+		ProgressLevelUser, //fichier contenant toutes les infos relatives à la progression en level
 		Inventory //contient les boutiques: dlc, gags...
 	}
 
@@ -161,7 +161,7 @@ public class ProfileManager : BaseManager {
 
 	//------------- Init our path -------------------
 	private string[] m_filePathGlobal; //Tableau contenant tous les filepaths (Global info)
-	private string[] m_filePathUsers; //Tableau contenant tous les chemins d'accťs vers les infos relative ŗ un user
+	private string[] m_filePathUsers; //Tableau contenant tous les chemins d'accès vers les infos relative à un user
 	
 	private void SetFilePath()
 	{
@@ -265,7 +265,7 @@ public class ProfileManager : BaseManager {
 
 	public void SelectProfile(string i_ProfileName)
 	{
-		//Si on ne le trouve pas on crťe un new
+		//Si on ne le trouve pas on crée un new
 		string strHasCurrentProfile = m_ProfileList.Find(delegate(string Profile) { return Profile == i_ProfileName; } );
 
 		// A new profile gets its folder, and its registered user data is reset to defaults rather
